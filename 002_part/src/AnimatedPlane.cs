@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+[Serializable]
+public class AnimatedPlane : MonoBehaviour
+{
+	public void Update()
+	{
+	}
+}

@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Steps animation time in fixed 1/fps increments instead of letting the Animation play freely.
+/// </summary>
+[Serializable]
+public class AnimationPlaya : MonoBehaviour
+{
+	public 	   	Animation anim;
+	public 		AnimationState state;
+	
+	public 		float fps = 24;
+	private 	float msFrame;
+	private 	float lastFrame;
+	private		int	frame = 0;
+	
+	public		bool    autoplay;
+	
+	private 	int	clipIndex;
+	
+	private   	AnimationState[] states;
+
+	
+	public void Start()
+	{
+		// Seconds per frame despite the name: 24 fps gives about 0.0417.
+		msFrame = 1.0f / fps;
+		enabled = false;
+		if (!anim) anim = (Animation)GetComponent(typeof(Animation));
+		
+		states= new AnimationState[anim.GetClipCount()];
+		int i = 0;
+		// Assumes enumeration yields exactly GetClipCount states, or the array index overruns.
+		foreach (AnimationState state in anim)
+			states[i++] = state;		
+		
+		if (autoplay)
+			Play (0);
+		
+	}
+	
+	public void LateUpdate() 
+	{
+		if ((Time.time - lastFrame) < msFrame)
+			return;
+		
+		// Update the Animation Time
+		foreach (AnimationState state in anim)
+		{
+			// Incremented once per state, so with several clips frame advances several steps per
+			// tick.
+			frame += 1;
+			lastFrame = Time.time;
+			state.time = frame * msFrame;
+			
+			print (states[clipIndex].name + " " + frame + " " + msFrame);
+		}
+	}
+	
+	public void Play(int i) 
+	{
+		// Activate This Component
+		enabled = true;
+		clipIndex = i;
+		
+		// Force Animation Time = 0
+		frame = -1;
+		// Enable the Animation
+		states[clipIndex].enabled = true;
+		states[clipIndex].speed = 0.2f;
+		
+	}
+	
+	public void Stop()
+	{
+		enabled = false;
+		states[clipIndex].enabled = false;
+	}
+	
+}

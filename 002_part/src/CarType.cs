@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum CarType
+{
+	Car,
+	Segway,
+	Motorcycle,
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum CrashType
+{
+	Front, 
+	Back,
+	Right,
+	Left
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum FoodType
+{
+	Food,
+	Mine, 
+	Gun
+}

@@ -1,0 +1,10 @@
+[System.Serializable]
+public enum GameState
+{
+	Loading,
+	Start,
+	Play,
+	Pause,
+	Over,
+	TimesUp,
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum GameType
+{
+	Classic,
+	Blitz,
+	TimeBend
+}

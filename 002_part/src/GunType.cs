@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum GunType
+{
+	None,
+	Pistol,
+	MiniGun,
+	DoubleMiniGun
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class HUDShower : MonoBehaviour {
+	public Renderer[] renderers;
+	public float timeFromStart = 2;
+	private float startTime;
+	private Level level;
+	public void Start () { 
+		level = Level.GetInstance();
+	}
+	
+	public void Update () {
+		// Waits for the first frame outside the Start state, then shows renderers after
+		// timeFromStart seconds.
+		if (level.gameState == GameState.Start) return;
+		
+		startTime = Time.time;
+		StartCoroutine(HideHUD());
+		
+		// Disabled so Update cannot start the coroutine twice before the component is destroyed.
+		enabled = false;
+	}
+	public IEnumerator HideHUD() {
+		yield return new WaitForSeconds(timeFromStart);
+		foreach (Renderer x in renderers) x.enabled = true;
+		Destroy(this);
+	}
+	
+	public void Main () {}
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Health : MonoBehaviour {
+	
+	public Texture image;
+	public float health = 10;
+	public float maxHealth = 10;
+	
+	public void OnGUI () {
+		// Full health is 100 px wide. For example, 5 of 10 gives 50 px.
+		var r = new Rect(10,10,100 * health / maxHealth,20);
+		GUI.DrawTexture(r,image);
+	}
+}

@@ -1,0 +1,20 @@
+[System.Serializable]
+public enum ItemType
+{
+    Item, 
+    Car,
+	House,
+	Road,
+	Person,
+	Slot,
+	Block,
+	Pickup,
+	Food,
+	Bullet,
+	WalkingLane,
+	Lane,
+	Enemy,
+	MineExplosion,
+    Turn,
+    Reward
+}

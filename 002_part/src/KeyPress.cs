@@ -1,0 +1,11 @@
+[System.Serializable]
+public enum KeyPress
+{
+	None,
+	Left,
+	Right,
+	Up,
+	Down,
+	FireLeft,
+	FireRight
+}

@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum PersonMode
+{
+	Normal,
+	Hit,
+	Dead, 
+	Shilded,
+	Start
+}

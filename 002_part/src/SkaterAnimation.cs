@@ -1,0 +1,30 @@
+[System.Serializable]
+public enum SkaterAnimation
+{
+	Jump,
+	Idle, 
+	FloorKick, 
+	Stop, 
+	Dance, 
+	Start,
+	HandStand,
+	SkateTurn,
+	JumpSkateHand,
+	Jump360,
+	Death,
+	S360,
+	MiniGunFire,
+	MiniGunStand,
+	DoubleMiniGunFire,
+	DoubleMiniGunStand,
+	Jump1,
+	Jump2,
+	Jump3,
+	Reward,
+	Reward1,
+	Reward2,
+	Reward3,
+	Reward4,
+	Armed,
+	Last
+}

@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum SocialPlatform
+{
+	Facebook,
+	Twitter,
+	Kongregate,
+	Miniclip,
+	MySpace
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum SpecificCarTypes
+{
+	Lamborghini,
+	Taxi,
+	Audi
+}

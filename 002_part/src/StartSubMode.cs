@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum StartSubMode
+{
+	Start,
+	Mode,
+	HowTo,
+	Locked
+}

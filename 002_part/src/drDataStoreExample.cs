@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Data store screen; both save paths encode the same four fields to JSON under fixed key names
+/// that the loaders read back.
+/// </summary>
+[Serializable]
+public class drDataStoreExample : MonoBehaviour
+{
+	int level = 0;
+	int exp = 0;
+	int money;
+	int health;
+
+	Hashtable loadedData;
+	Hashtable loadedDataById;
+
+	int saveId;
+	int loadId;
+
+	public void OnGUI()
+	{
+		if(drClient.guiSkin)	GUI.skin = drClient.guiSkin;
+		// Same window id 0 as the achievements screen.
+		GUI.Window(0, new Rect(Screen.width * 0.1f, Screen.height * 0.15f, Screen.width * 0.8f, Screen.height * 0.8f), DataStoring, "Data Store");
+	}
+
+	public void DataStoring(int id)
+	{
+		GUILayout.BeginHorizontal();
+			GUILayout.BeginVertical();
+				GUILayout.Label("SAVE DATA");
+
+				// An empty or non-numeric field throws here during OnGUI.
+				GUILayout.Label("Level");	level = System.Convert.ToInt32(GUILayout.TextField(level.ToString()));
+				GUILayout.Label("Exp: ");	exp = System.Convert.ToInt32(GUILayout.TextField(exp.ToString()));
+				GUILayout.Label("Money: "); money = System.Convert.ToInt32(GUILayout.TextField(money.ToString()));
+				GUILayout.Label("Health: ");	health = System.Convert.ToInt32(GUILayout.TextField(health.ToString()));
+
+				if(GUILayout.Button("Save My Data"))	Save();
+
+				GUILayout.Label("Other User ID: ");	saveId = System.Convert.ToInt32(GUILayout.TextField(saveId.ToString()));
+				if(GUILayout.Button("Save Data For User "+ saveId.ToString()))	SaveById(saveId);
+
+			GUILayout.EndVertical();
+
+			GUILayout.BeginVertical();
+
+				GUILayout.Label("LOAD DATA");
+
+				// GetLocalUser is called again on every repaint while loaded data is shown.
+				if(loadedData != null) GUILayout.Label("Player: " + drClient.profiles.GetLocalUser().GetName() + "\n" +
+					"Level: " + loadedData["Level"] + "\n" +
+					"EXP: " + loadedData["Exp"] + "\n" +
+					"Money: " + loadedData["Money"] + "\n" +
+					"Health: " + loadedData["Health"]);
+
+				if(GUILayout.Button("Load My Data"))	StartCoroutine( Load() );
+
+				// Uses the current loadId, so editing the box after loading changes the shown name
+				// but not the stats.
+				if(loadedDataById != null) GUILayout.Label("Player: " + drClient.profiles.GetUserProfileByID(loadId).GetName() + "\n" +
+					"Level: " + loadedDataById["Level"] + "\n" +
+					"EXP: " + loadedDataById["Exp"] + "\n" +
+					"Money: " + loadedDataById["Money"] + "\n" +
+					"Health: " + loadedDataById["Health"]);				
+
+				GUILayout.Label("User ID: ");	loadId = System.Convert.ToInt32(GUILayout.TextField(loadId.ToString()));
+				if(GUILayout.Button("Load User "+ loadId.ToString() + "'s Data"))	StartCoroutine( LoadById(loadId) );
+
+			GUILayout.EndVertical();
+
+		GUILayout.EndHorizontal();
+	}
+
+	public void Save()
+	{
+		Hashtable myHash = new Hashtable();
+		myHash.Add("Level",level);
+		myHash.Add("Exp",exp);
+		myHash.Add("Money",money);
+		myHash.Add("Health",health);
+
+		string myHashJson = drJSON.JsonEncode(myHash);
+
+		// Save is not awaited, so a Load started right after may return the earlier data.
+		drClient.dataStore.Save(myHashJson);
+	}
+
+	public IEnumerator Load()
+	{
+		yield return drClient.dataStore.Load();
+		string loadedDataJson = (String)drClient.dataStore.GetLoadedData();
+		loadedData = (Hashtable)drJSON.JsonDecode(loadedDataJson);
+	}
+
+	public void SaveById(int saveId)
+	{
+		Hashtable myHash = new Hashtable();
+		myHash.Add("Level",level);
+		myHash.Add("Exp",exp);
+		myHash.Add("Money",money);
+		myHash.Add("Health",health);
+
+		string myHashJson = drJSON.JsonEncode(myHash);
+
+		drClient.dataStore.SaveById(saveId, myHashJson);
+	}
+
+	public IEnumerator LoadById(int userId)
+	{
+		// The profile is fetched first so GetUserProfileByID can supply the name when the stats
+		// are drawn.
+		yield return drClient.profiles.FetchUserProfile(userId);
+		yield return drClient.dataStore.LoadById(userId);
+		string loadedDataJson = (String)drClient.dataStore.GetLoadedDataById();
+
+		// The cast assumes the stored JSON is an object; the key names must match those written by
+		// Save.
+		loadedDataById = (Hashtable)drJSON.JsonDecode(loadedDataJson);
+	}
+}

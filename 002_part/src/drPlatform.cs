@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum drPlatform 
+{
+	WebSupported,
+	WebUnknown,
+	Editor,
+	Standalone,
+	UNKNOWN,
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum eLbStatus
+{
+	None, 
+	Updating,
+	Posting,
+	Done,
+}

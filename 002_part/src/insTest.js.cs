@@ -1,0 +1,24 @@
+using System.Collections;
+using UnityEngine;
+
+public class insTest : MonoBehaviour
+{
+	public GameObject ins;
+	private UVAnimator uvAnim;
+
+	public void Start() {
+		ins = (GameObject) Instantiate(ins, new Vector3(0,0,0), Quaternion.identity);
+		StartCoroutine(LateStart());
+	}
+	
+	/// <summary>
+	/// Waits one second after instantiating before fetching the UVAnimator and running it; the copy
+	/// must have that component.
+	/// </summary>
+	public IEnumerator LateStart() {
+		var waitSeconds = new WaitForSeconds(1);
+		yield return waitSeconds;
+		uvAnim = (UVAnimator) ins.GetComponent(typeof(UVAnimator));
+		uvAnim.Run();
+	}
+}
