@@ -144,9 +144,9 @@ public class LevelCommand : MonoBehaviour
 	}
 		
 	public void Restart(){
-		// Both counters are set to -1, so the next SetValue or array read at index -1 throws.
-		ind = -1;
-		collectedIndex = -1;
+		// The schedule starts again from its first entry.
+		ind = 0;
+		collectedIndex = 0;
 		StartCoroutine(UpdateActions());
 		return;
 	}

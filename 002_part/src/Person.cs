@@ -97,7 +97,8 @@ public class Person : MonoBehaviour
 		if (ownerType == ItemType.Block )block = otherItem.block;
 		else if (ownerType == ItemType.Car)  ApplyHit(otherItem);
 		 
-		else  {
+		// Pickups stay in contact: they collect themselves, and come back from the pool.
+		else if (!otherItem.food && !otherItem.mine) {
 			 Physics.IgnoreCollision(coll, item.myCollider);
 		}
 	}

@@ -63,7 +63,7 @@ public class SoundSystem : MonoBehaviour
 		instance.PlayClip (sfx, v, l, c);
 	}
 	
-	public static void Play(AudioClip sfx, float v)
+	public static void Play(AudioClip sfx, float v = 1)
 	{
 		if (instance==null && GetInstance ()==null)
 			return;

@@ -103,7 +103,9 @@ public class TouchIn : MonoBehaviour {
 			// Pause is only considered when a touch begins inside the rect, not when a drag slides
 			// into it.
 			if (notTouching && pauseButtonRect.Contains( touchControl.touches[0] ) )
-				maybePause = true;
+				level.Pause();
+			else if (notTouching && muteButtonRect.Contains( touchControl.touches[0] ) )
+				level.MuteClick();
 			
 			notTouching = false;
 			

@@ -23,24 +23,24 @@ public class drClient : MonoBehaviour {
     public static string appPlatform = "solvobex";
     public static string apiUrl = "platform.example/api/";
     public static bool isReady = false;
-    public static object console;
-    public static object profiles;
-    public static object leaderboard;
-    public static object socialPublishing;
-    public static object dataStore;
-    public static object achievements;
+    public static drErrorConsole console;
+    public static drProfiles profiles;
+    public static drLeaderboards leaderboard;
+    public static drSocialPublishing socialPublishing;
+    public static drDataStore dataStore;
+    public static drAchievements achievements;
     private bool gotIPs = false;
 
     public void Start() {
 		versionId = solvoBexVersionId;
         secretKey = solvoBexVersionSecretKey;
 		guiSkin = solvoBexGuiSkin;
-		console = GetComponent("drErrorConsole");
-		profiles = GetComponent("drProfiles");
-		leaderboard = GetComponent("drLeaderboards");
-		socialPublishing = GetComponent("drSocialPublishing");
-		dataStore = GetComponent("drDataStore");
-		achievements = GetComponent("drAchievements");
+		console = (drErrorConsole)GetComponent("drErrorConsole");
+		profiles = (drProfiles)GetComponent("drProfiles");
+		leaderboard = (drLeaderboards)GetComponent("drLeaderboards");
+		socialPublishing = (drSocialPublishing)GetComponent("drSocialPublishing");
+		dataStore = (drDataStore)GetComponent("drDataStore");
+		achievements = (drAchievements)GetComponent("drAchievements");
 		DeterminePlatform();
 		((drErrorConsole)console).Log("Using platform: " + platform);
         ((drErrorConsole)console).Log("Using app platform: " + appPlatform);

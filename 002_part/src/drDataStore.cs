@@ -92,7 +92,7 @@ public class drDataStore : MonoBehaviour {
             ((drErrorConsole)drClient.console).Log("Error: drDataStore.LoadById() url.error = " + url.error);
         } else {
 			object json = drJSON.JsonDecode(url.data);
-			if(json is Hashtable){
+			if(json is Hashtable && ((Hashtable)json)["dRError"] != null){
 				((drErrorConsole)drClient.console).Log("Error: " + url.data);
 				yield break;
 			}else{

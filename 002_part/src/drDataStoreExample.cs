@@ -86,7 +86,7 @@ public class drDataStoreExample : MonoBehaviour
 		string myHashJson = drJSON.JsonEncode(myHash);
 
 		// Save is not awaited, so a Load started right after may return the earlier data.
-		drClient.dataStore.Save(myHashJson);
+		StartCoroutine(drClient.dataStore.Save(myHashJson));
 	}
 
 	public IEnumerator Load()
@@ -106,14 +106,15 @@ public class drDataStoreExample : MonoBehaviour
 
 		string myHashJson = drJSON.JsonEncode(myHash);
 
-		drClient.dataStore.SaveById(saveId, myHashJson);
+		StartCoroutine(drClient.dataStore.SaveById(saveId, myHashJson));
 	}
 
 	public IEnumerator LoadById(int userId)
 	{
 		// The profile is fetched first so GetUserProfileByID can supply the name when the stats
 		// are drawn.
-		yield return drClient.profiles.FetchUserProfile(userId);
+		drClient.profiles.FetchUserProfile(userId);
+		while(drClient.profiles.GetUserProfileByID(userId) == null) yield return null;
 		yield return drClient.dataStore.LoadById(userId);
 		string loadedDataJson = (String)drClient.dataStore.GetLoadedDataById();
 

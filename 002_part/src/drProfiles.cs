@@ -6,7 +6,7 @@ using System.Collections;
 		public class drProfiles : MonoBehaviour
 {
 	private drUser localUser;
-	private UnityScript.Lang.Array drUsers;
+	public UnityScript.Lang.Array drUsers;
 	private string userFetchStatus;
 	private UnityScript.Lang.Array userFetchIdQueue;
 	private int userFetchId;
