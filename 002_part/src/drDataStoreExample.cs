@@ -113,8 +113,7 @@ public class drDataStoreExample : MonoBehaviour
 	{
 		// The profile is fetched first so GetUserProfileByID can supply the name when the stats
 		// are drawn.
-		drClient.profiles.FetchUserProfile(userId);
-		while(drClient.profiles.GetUserProfileByID(userId) == null) yield return null;
+		yield return drClient.profiles.FetchUserProfile(userId);
 		yield return drClient.dataStore.LoadById(userId);
 		string loadedDataJson = (String)drClient.dataStore.GetLoadedDataById();
 

@@ -52,17 +52,18 @@ using System.Collections;
 			yield break;
 	}
 
-	public void FetchUserProfile(int id)
+	public Coroutine FetchUserProfile(int id)
 	{
 		if (userFetchStatus == "Busy")
 		{
 			if (((IList)userFetchIdQueue).IndexOf(id) == -1)
 				userFetchIdQueue.Add(id);
+			return null;
 		}
 		else
 		{
 			userFetchId = id;
-			StartCoroutine(DoFetchUserProfile());
+			return StartCoroutine(DoFetchUserProfile());
 		}
 	}
 
