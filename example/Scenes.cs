@@ -197,7 +197,7 @@ public static class Scenes
 		var bullet = Add<Bullet>(g);
 		bullet.bulletRenderer = g.renderer;
 		bullet.auraRenderer = Look(Obj("Aura", 0, 0, 0, g), "bullet_aura");
-		g = prefabs[5] = Prefab("Shield", 1, 1, ItemType.Pickup);
+		g = prefabs[5] = Prefab("ShieldPickup", 1, 1, ItemType.Pickup);
 		Add<Mine>(g);
 		g = prefabs[6] = Prefab("Explosion", 0, 0);
 		var sphere = Add<SphereCollider>(g);
@@ -274,8 +274,6 @@ public static class Scenes
 		}
 		var fm = Add<FoodMaker>(new GameObject("FoodMaker"));
 		fm.prefabType = 0;
-		fm.minInterval = 1;
-		fm.maxInterval = 3;
 		fm.avaliableAreas = new Transform[3];
 		float[] area = { 0, 0, 30, 5, 6, 10.5f, 18, 2, -6, -10.5f, 18, 2 };
 		for (int a = 0; a < 3; a++)
@@ -287,7 +285,7 @@ public static class Scenes
 		level.foodMaker = fm;
 		Add<GarbageManager>(new GameObject("GarbageManager")).meshes = Array.ConvertAll(new[] { "can", "bottle", "bag", "box" }, n => new Mesh { name = n });
 
-		// Input: the pointer as finger 0, the finger on the ground plane, the unused 4-button pad.
+		// Input: the pointer as finger 0, the finger on the ground plane, the 4-button pad (bottom left).
 		var touch = Add<TouchControl>(new GameObject("TouchControl"));
 		var finger = Obj("Finger", 0, 0, 0);
 		var touchIn = Add<TouchIn>(finger);
@@ -296,7 +294,7 @@ public static class Scenes
 		touchIn.pauseButtonRect = new Rect(0, 270, 45, 50);
 		touchIn.muteButtonRect = new Rect(45, 270, 45, 50);
 		level.relativeFinger = finger.transform;
-		var pad = Add<TouchInputIsometric4Buttons>(Obj("Pad", 0, 0, -20));
+		var pad = Add<TouchInputIsometric4Buttons>(Obj("Pad", -17, 0, -9));
 		pad.fireButton = new Rect(400, 0, 80, 80);
 		pad.backButton = Look(Obj("PadBack", 0, 0, -2, pad.gameObject), "pad", false);
 		pad.frontButton = Look(Obj("PadFront", 0, 0, 2, pad.gameObject), "pad", false);

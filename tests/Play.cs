@@ -14,7 +14,7 @@ static class Play
 	{
 		Host.Reset();
 		Scenes.Install();
-		Host.PlayerPrefsPath = Path.GetTempFileName();
+		Host.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		Scenes.gameType = type;
 		Log = new List<string>();
 		Host.Output = Log.Add;

@@ -9,7 +9,7 @@ public class OpenFeint : MonoBehaviour {
 	/// writing anything.
 	/// </summary>
 	public bool IsiPhone() {
-		return false;
+		return Application.platform == RuntimePlatform.IPhonePlayer;
 	}
 	
 	#region Leaderboard
