@@ -186,6 +186,7 @@ public class RoundTests
 		Assert.Equal(cars + 1, l.properties.carsExploded);
 		Assert.NotEmpty(Active(6));
 		Play.Do("wait 2");
+		Assert.Equal(20, Play.Log.Count(s => s.Contains("sound sfx_minigun")));
 		Assert.False(p.armed);
 	}
 

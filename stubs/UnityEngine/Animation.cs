@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum WrapMode { Once = 1, Loop = 2 }
+	public enum PlayMode { StopAll = 4 }
 
 	public class AnimationClip : Object
 	{
@@ -67,9 +67,9 @@ namespace UnityEngine
 
 		public bool Play() { var s = states.Find(x => x.clip == clip); return s != null && Play(s.name); }
 
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+		public bool Play(string animation, PlayMode mode) { return Play(animation); }
 
-		public bool Play(string animation, PlayMode mode)
+		public bool Play(string animation)
 		{
 			var s = this[animation];
 			if (s == null) return false;

@@ -54,7 +54,7 @@ namespace UnityEngine
 		{
 			Vector3 m = Input.mousePosition;
 			p = new Vector2(m.x - guiOrigin.x, Screen.height - m.y - guiOrigin.y);
-			if (guiTapUsed || !Input.GetMouseButtonDown(0) || p.x < r.x || p.y < r.y || p.x >= r.x + r.width || p.y >= r.y + r.height) return false;
+			if (guiTapUsed || !Input.GetMouseButtonDown(0) || !r.Contains(p)) return false;
 			guiTapUsed = true;
 			return true;
 		}
@@ -67,7 +67,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleAndCrop = 1, ScaleToFit }
 
 	public class GUISkin : Object { }
 
@@ -86,7 +86,7 @@ namespace UnityEngine
 			return Host.GuiTap(position, out p) | Host.GuiClicked(text);
 		}
 
-		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill); }
+		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, 0); }
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0); }
 

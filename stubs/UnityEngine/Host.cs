@@ -13,7 +13,7 @@ namespace UnityEngine
 		public const float FrameTime = 0.02f;
 		public static Action<string> Output = Console.WriteLine;
 		public static Func<string, bool> BuildScene;
-		public static string[] SceneNames = { "loader", "level1", "examples" };
+		public static string[] SceneNames;
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static string srcValue = "";
 		public static int Seed = 1;
@@ -24,7 +24,6 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> keysNow = new HashSet<KeyCode>();
 		static HashSet<KeyCode> keysNext = new HashSet<KeyCode>();
 		internal static int loadedLevel, frame;
-		internal static string loadedLevelName;
 		internal static double time, unscaled, fixedLag;
 		internal static float dt = FrameTime;
 		internal static List<GameObject> objects = new List<GameObject>();
@@ -54,7 +53,7 @@ namespace UnityEngine
 			Clear();
 			time = unscaled = fixedLag = 0; frame = 0; dt = FrameTime; Time.timeScale = 1;
 			mousePosition = Vector3.zero; mouseDown = mouseWasDown = false; keysNow.Clear(); keysNext.Clear();
-			loadedLevel = 0; loadedLevelName = null;
+			loadedLevel = 0;
 			Screen.showCursor = true; Screen.lockCursor = false;
 			GuiReset();
 			Random.Seed(Seed);
@@ -70,7 +69,7 @@ namespace UnityEngine
 		public static void LoadScene(string name)
 		{
 			Clear();
-			loadedLevel = Array.IndexOf(SceneNames, name); loadedLevelName = name;
+			loadedLevel = Array.IndexOf(SceneNames, name);
 			building = true;
 			bool ok;
 			try { ok = BuildScene != null && BuildScene(name); }

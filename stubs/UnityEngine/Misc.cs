@@ -15,14 +15,12 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return Host.mousePosition; } }
 		public static bool GetMouseButton(int button) { return button == 0 && Host.mouseDown; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Host.mouseDown && !Host.mouseWasDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !Host.mouseDown && Host.mouseWasDown; }
 		public static bool GetKeyDown(KeyCode key) { return Host.keysNow.Contains(key); }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, BackQuote = 96,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323
+		Escape = 27, BackQuote = 96
 	}
 
 	public static class Debug
@@ -34,6 +32,6 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-		WindowsEditor = 7, IPhonePlayer = 8, Android = 11
+		WindowsEditor = 7, IPhonePlayer = 8
 	}
 }

@@ -1,7 +1,7 @@
 // Stands in for Unity's MasterServer / Network settings and NetworkConnectionError: plain data holders.
 namespace UnityEngine
 {
-	public enum NetworkConnectionError { NoError = 0, ConnectionFailed = 15 }
+	public enum NetworkConnectionError { }
 
 	public static class MasterServer
 	{

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { Host.Destroy(obj); }
-		public static Object Instantiate(Object original) { return Host.Clone(original, null, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
 		public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
 		public static Object[] FindObjectsOfType(Type type) { return Host.FindAll(type); }
@@ -36,7 +35,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -47,8 +45,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return activeSelf_; } }
 		public bool activeInHierarchy { get { return activeSelf_ && !destroyed && (ReferenceEquals(tr.parent, null) || tr.parent.go.activeInHierarchy); } }
 
 		// An inactive object gets no messages and is not found; it is woken when it becomes active.
@@ -56,11 +52,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type) { return Host.Add(this, type); }
 		public Component AddComponent(string className) { return Host.Add(this, Host.FindType(className)); }
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) { return comps.Find(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public Component GetComponent(string type) { return comps.Find(c => c.GetType().Name == type && !c.destroyed); }
-		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { return Host.Typed(type, comps.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed)); }
 
 		public Component GetComponentInChildren(Type type) { var a = GetComponentsInChildren(type); return a.Length > 0 ? a[0] : null; }
@@ -92,15 +86,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 
 		public Collider collider { get { return go.collider; } }
 		public Renderer renderer { get { return go.renderer; } }
@@ -118,7 +109,6 @@ namespace UnityEngine
 	{
 		public static void print(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Host.Method(GetType(), methodName, 0).Invoke(this, null)); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this); }
 	}
 

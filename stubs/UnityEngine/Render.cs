@@ -47,10 +47,7 @@ namespace UnityEngine
 		public void Lerp(Material start, Material end, float t) { color = Color.Lerp(start.color, end.color, t); }
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class Mesh : Object
 	{

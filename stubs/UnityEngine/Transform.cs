@@ -13,18 +13,20 @@ namespace UnityEngine
 
 		bool HasParent { get { return !ReferenceEquals(par, null); } }
 
-		public Transform parent { get { return par; } set { SetParent(value, true); } }
-
-		public void SetParent(Transform value, bool worldPositionStays)
+		// Keeps the world position, rotation and scale.
+		public Transform parent
 		{
-			Vector3 p = position, s = lossyScale; Quaternion r = rotation;
-			if (HasParent) par.children.RemoveAll(c => ReferenceEquals(c, this));
-			par = value;
-			if (HasParent) par.children.Add(this);
-			if (!worldPositionStays) return;
-			Vector3 ps = HasParent ? par.lossyScale : Vector3.one;
-			localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-			position = p; rotation = r;
+			get { return par; }
+			set
+			{
+				Vector3 p = position, s = lossyScale; Quaternion r = rotation;
+				if (HasParent) par.children.RemoveAll(c => ReferenceEquals(c, this));
+				par = value;
+				if (HasParent) par.children.Add(this);
+				Vector3 ps = HasParent ? par.lossyScale : Vector3.one;
+				localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
+				position = p; rotation = r;
+			}
 		}
 
 		public Vector3 position
@@ -39,7 +41,6 @@ namespace UnityEngine
 			set { localRotation = HasParent ? Quaternion.Inverse(par.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return HasParent ? Vector3.Scale(par.lossyScale, localScale) : localScale; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 

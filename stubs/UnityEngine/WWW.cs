@@ -28,7 +28,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public string text { get; private set; } = "";
 		public string data { get { return text; } }
-		public bool isDone { get { return task.IsCompleted; } }
 
 		// While the reply is pending each poll waits up to one frame's real time, so frames pace like a running player.
 		bool IYieldWait.keepWaiting { get { return !task.Wait((int)(Host.FrameTime * 1000)); } }
