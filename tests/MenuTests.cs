@@ -41,8 +41,9 @@ public class MenuTests : IDisposable
 		Assert.True(Play.Saw("OpenURL http://gamestudio.example/EcoPunkRef"));
 		Assert.True(Play.Saw("OpenURL http://twitter.com/gamestudio"));
 		Assert.Equal(0.25f, AudioListener.volume, 3);
-		Play.Do("tap 60 60");
+		Play.Do("tap 60 60", "wait 1");
 		Assert.Equal(StartSubMode.Mode, G.startSubMode);
+		Assert.False(Shows("renderer Score"));
 	}
 
 	[Fact]
@@ -64,8 +65,10 @@ public class MenuTests : IDisposable
 		Assert.Equal(GameType.Classic, L.gameType);
 		Play.Do("wait 1.9");
 		Assert.True(G.menuObject);
+		Assert.False(Shows("renderer Score"));
 		Play.Do("wait 0.2");
 		Assert.False(G.menuObject);
+		Assert.True(Shows("renderer Score"));
 	}
 
 	[Fact]
@@ -88,6 +91,8 @@ public class MenuTests : IDisposable
 		Level level = L;
 		L.properties.carSpeed = 30;
 		Play.Do("tap 80 270");
+		Assert.True(Shows("renderer Pause"));
+		Assert.True(Play.Saw("renderer Mute"));
 		Assert.Same(level, L);
 		Assert.Equal(GameState.Play, L.gameState);
 		Assert.Equal(0, L.score);
@@ -184,8 +189,7 @@ public class MenuTests : IDisposable
 		PlayerPrefs.SetInt("Replay", 1);
 		Play.Do("wait 1.1");
 		Assert.Equal(GameState.Play, L.gameState);
-		Assert.Equal(6, L.timeLabeler.number);
-		Assert.False(L.timeLabeler.isHidden);
+		Assert.True(Shows("renderer Time (265,310) shows 6"));
 		Renderer board = L.timesUpBlinker.renderer;
 		Assert.False(board.enabled);
 		Play.Do("wait 1");

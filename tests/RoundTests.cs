@@ -217,6 +217,16 @@ public class RoundTests
 		var booms = Active(6);
 		Assert.Equal(3, booms.Count);
 		Assert.Single(booms.Select(a => ((Item)a.item).mineExplosion.explosionId).Distinct());
+
+		// Two blasts that reach one car in the same step collect it once; none goes off at its parking spot.
+		Play.Do("wait 1.1");
+		bombed = am.carBombed;
+		cars = new[] { 5, 7, 9 }.Select(x => NewCar(new Vector3(x, 0, 2.5f))).ToArray();
+		cars[0].car.Explode();
+		cars[2].car.Explode();
+		Play.Do("wait 0.1");
+		Assert.Equal(bombed + 1, am.carBombed);
+		Assert.Equal(3, Active(6).Count);
 	}
 
 	// Collections within streakInterval (2 s) grow the streak, which is the multiplier; a longer gap resets it.

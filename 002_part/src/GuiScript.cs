@@ -579,6 +579,8 @@ public class GuiScript : MonoBehaviour
 		multiLabeler.Hide();
 		
 		SetupLabelers();
+		pauseLabeler.Show();
+		muteLabeler.Show();
 		
 		level.Play();
 	}

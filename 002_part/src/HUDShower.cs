@@ -12,9 +12,9 @@ public class HUDShower : MonoBehaviour {
 	}
 	
 	public void Update () {
-		// Waits for the first frame outside the Start state, then shows renderers after
-		// timeFromStart seconds.
-		if (level.gameState == GameState.Start) return;
+		// Waits for the first frame outside the Loading and Start states, then shows renderers
+		// after timeFromStart seconds.
+		if (level.gameState == GameState.Start || level.gameState == GameState.Loading) return;
 		
 		startTime = Time.time;
 		StartCoroutine(HideHUD());

@@ -271,8 +271,8 @@ public class Level : MonoBehaviour
 	public IEnumerator RunTimer()
 	{
 		blitzTimer = properties.blitzSetTimer;
-		timeLabeler.SetScore(blitzTimer);
 		timeLabeler.Show();
+		timeLabeler.SetScore(blitzTimer);
 		while (gameState != GameState.Over)
 		{
 			yield return new WaitForSeconds(1f);

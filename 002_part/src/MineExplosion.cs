@@ -82,6 +82,10 @@ public class MineExplosion : MonoBehaviour
 		}
 		switch(otherItem.itemType) {
 			case ItemType.Car: {
+				// A car that another blast has already sent back to the pool is left alone.
+				if (!otherItem.adapter.inUse) {
+					break;
+				}
 				// Each car hit spawns a new explosion at that car, so blasts chain through nearby
 				// cars.
 				itemAdapter = level.prefabManager.Instantiate((int)PrefabType.MineExplosion, otherItem.myTransform.position, Quaternion.identity);
