@@ -142,6 +142,9 @@ public class PlatformTests : IClassFixture<ApiServer>, IDisposable
 		Shown("Success: Saved user's data.");
 		Play.Do("type 5 3", "click Load User 3's Data");
 		Shown(@"Player: bob\nLevel: 5\nEXP: 1500");
+		Play.Do("type 5 2", "click Load User 2's Data");
+		Shown(@"Player: alice\nLevel: 4\nEXP: 1200");
+		Assert.False(Play.Saw("Exception"));
 	}
 
 	[Fact]

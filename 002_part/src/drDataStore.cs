@@ -6,6 +6,7 @@ using System;
 public class drDataStore : MonoBehaviour {
 	private string loadedData = string.Empty;
 	private string loadedDataById = string.Empty;
+	private int loadedDataUserId;
 	
 	public IEnumerator Save(string saveData){
 		string unhashed = drClient.secretKey + drClient.versionId + saveData;
@@ -101,6 +102,7 @@ public class drDataStore : MonoBehaviour {
 				} else {
 					((drErrorConsole)drClient.console).Log("Success: Loaded user's data.");
 					loadedDataById = url.data;
+					loadedDataUserId = userId;
 				}
 			}
         }
@@ -113,6 +115,10 @@ public class drDataStore : MonoBehaviour {
 
     public string GetLoadedDataById(){
         return loadedDataById;
+    }
+
+    public int GetLoadedDataUserId(){
+        return loadedDataUserId;
     }
 
 	public void Main() {}

@@ -59,9 +59,8 @@ public class drDataStoreExample : MonoBehaviour
 
 				if(GUILayout.Button("Load My Data"))	StartCoroutine( Load() );
 
-				// Uses the current loadId, so editing the box after loading changes the shown name
-				// but not the stats.
-				if(loadedDataById != null) GUILayout.Label("Player: " + drClient.profiles.GetUserProfileByID(loadId).GetName() + "\n" +
+				// Names the user whose data was loaded, whatever the box holds now.
+				if(loadedDataById != null) GUILayout.Label("Player: " + drClient.profiles.GetUserProfileByID(drClient.dataStore.GetLoadedDataUserId()).GetName() + "\n" +
 					"Level: " + loadedDataById["Level"] + "\n" +
 					"EXP: " + loadedDataById["Exp"] + "\n" +
 					"Money: " + loadedDataById["Money"] + "\n" +
