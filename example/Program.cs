@@ -1,4 +1,4 @@
-// The start: `dotnet run --project example -- SCENE [GAMETYPE]` builds SCENE (loader, level1, examples), then runs the
+// The start: `dotnet run --project example -- SCENE` builds SCENE (loader, level1, examples), then runs the
 // commands read from stdin, one a line (wait, tap, drag, key, click, type, show), and exits at end of input.
 using System;
 using System.Globalization;
@@ -9,13 +9,6 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Scenes.Install();
-		// An optional game type (Classic, Blitz, TimeBend) is level1's Level.gameType; its round starts at once
-		// through the game's own "Replay" key, since the mode page only starts Classic.
-		if (args.Length > 1)
-		{
-			Scenes.gameType = (GameType)Enum.Parse(typeof(GameType), args[1]);
-			PlayerPrefs.SetInt("Replay", 1);
-		}
 		Host.LoadScene(args.Length > 0 ? args[0] : "loader");
 		string line;
 		while ((line = Console.ReadLine()) != null) Run(line);
@@ -60,7 +53,7 @@ public static class Program
 	// takes it); a Labeler on the UI camera is placed by that camera and tells the number it shows.
 	static void Show()
 	{
-		foreach (string l in Host.Show().Split('\n')) if (l.Length > 0 && !l.StartsWith("renderer ")) Host.Log(l);
+		foreach (string l in Host.Show().Split('\n')) if (l.Length > 0) Host.Log(l);
 		foreach (Renderer r in (Renderer[])UnityEngine.Object.FindObjectsOfType(typeof(Renderer)))
 		{
 			var lab = (Labeler)r.GetComponent(typeof(Labeler));

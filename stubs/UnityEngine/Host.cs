@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static string[] SceneNames;
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static string srcValue = "";
-		public static int Seed = 1;
 		public static Vector3 mousePosition;
 		public static bool mouseDown;
 
@@ -56,7 +55,7 @@ namespace UnityEngine
 			loadedLevel = 0;
 			Screen.showCursor = true; Screen.lockCursor = false;
 			GuiReset();
-			Random.Seed(Seed);
+			Random.Seed(1);
 		}
 
 		static void Clear()
@@ -110,20 +109,8 @@ namespace UnityEngine
 			if (pendingLoad != null) { string n = pendingLoad; pendingLoad = null; LoadScene(n); }
 		}
 
-		// Lines for the start's `show`: the GUI of the last frame, then each enabled renderer with its screen point.
-		public static string Show()
-		{
-			var lines = new List<string>(GuiLines());
-			Camera cam = Camera.main;
-			foreach (var g in objects)
-				foreach (var c in g.comps)
-					if (c is Renderer && ((Renderer)c).enabled && g.activeInHierarchy)
-					{
-						Vector3 p = cam ? cam.WorldToScreenPoint(g.transform.position) : g.transform.position;
-						lines.Add(string.Format(CultureInfo.InvariantCulture, "renderer {0} ({1:0},{2:0})", g.name, p.x, p.y));
-					}
-			return string.Join("\n", lines);
-		}
+		// Lines for the start's `show`: the GUI of the last frame (the start lists the renderers itself).
+		public static string Show() { return string.Join("\n", GuiLines()); }
 
 		// Messages, found by name whatever their access; a returned IEnumerator runs as a coroutine.
 		internal static MethodInfo Method(Type t, string name, int args)
@@ -319,7 +306,7 @@ namespace UnityEngine
 			var list = new List<Collider>();
 			foreach (var g in objects)
 				if (g.activeInHierarchy)
-					foreach (var c in g.comps) if (c is Collider && ((Collider)c).enabled && !c.destroyed) list.Add((Collider)c);
+					foreach (var c in g.comps) if (c is Collider && !c.destroyed) list.Add((Collider)c);
 			return list;
 		}
 

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -19,7 +18,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 		public override Bounds bounds
 		{
@@ -27,7 +25,7 @@ namespace UnityEngine
 			{
 				Vector3 s = transform.lossyScale;
 				float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-				return new Bounds(transform.TransformPoint(center), Vector3.one * 2 * r);
+				return new Bounds(transform.position, Vector3.one * 2 * r);
 			}
 		}
 	}
@@ -36,9 +34,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
 		public float distance;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -47,13 +43,9 @@ namespace UnityEngine
 
 		internal static long Key(Collider a, Collider b) { return a.id < b.id ? (long)a.id << 32 | (uint)b.id : (long)b.id << 32 | (uint)a.id; }
 
-		public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-		{
-			if (ignore) ignored.Add(Key(collider1, collider2)); else ignored.Remove(Key(collider1, collider2));
-		}
+		public static void IgnoreCollision(Collider collider1, Collider collider2) { ignored.Add(Key(collider1, collider2)); }
 
-		// The nearest enabled collider of an active object on a layer in the mask.
+		// The nearest collider of an active object on a layer in the mask.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			var ray = new Ray(origin, direction);
@@ -64,7 +56,7 @@ namespace UnityEngine
 				float d;
 				if ((layerMask & 1 << c.gameObject.layer) == 0 || !c.bounds.IntersectRay(ray, out d) || d > distance || hit && d >= hitInfo.distance) continue;
 				hit = true;
-				hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+				hitInfo = new RaycastHit { distance = d };
 			}
 			return hit;
 		}
