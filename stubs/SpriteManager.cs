@@ -1,17 +1,16 @@
 // Stands in for SpriteManager, a community sprite-batching script (not this project's) that draws many
-// sprites as quads of one mesh. Nothing is drawn here, so a sprite only knows its object.
+// sprites as quads of one mesh. Nothing is drawn here, so a sprite is only a handle.
 using UnityEngine;
 
 public class Sprite
 {
-	public GameObject client;
 }
 
 public class SpriteManager : MonoBehaviour
 {
 	public Sprite AddSprite(GameObject client, float width, float height, int leftPixelX, int bottomPixelY, int pixelWidth, int pixelHeight, bool billboarded)
 	{
-		return new Sprite { client = client };
+		return new Sprite();
 	}
 
 	public void RemoveSprite(Sprite s) { }

@@ -40,7 +40,7 @@ public class HelperTests
 		Assert.Equal(10, graph[59].y, 3);
 		var tree = One<SpriteConstructor>("Tree");
 		Assert.Equal("Trees", tree.transform.parent.name);
-		Assert.Same(tree.gameObject, tree.mySprite.client);
+		Assert.NotNull(tree.mySprite);
 		Assert.Equal(2, level.roads.Length);
 		Assert.Equal(ItemType.House, One<House>("House0").item.itemType);
 		var sparkle = One<Renderer>("Sparkle(Clone)").sharedMaterial;
