@@ -31,7 +31,14 @@ public class HelperTests
 		Play.Scene("level1");
 		var level = Level.GetInstance();
 		var intro = One<FreeMemTest>("Intro");
-		Play.Do("wait 1.5", "show");
+		// The menu's six clips step one frame (1/24 s) a tick together, ticks 0.06 s apart.
+		var playa = One<AnimationPlaya>("Menu");
+		Play.Do("wait 1");
+		playa.Play(0);
+		Play.Do("wait 0.5");
+		Assert.InRange(playa.anim["ModeOut"].time, 0.25f, 0.4f);
+		playa.Stop();
+		Play.Do("show");
 		Assert.True(Play.Saw("texture health (10,10,100,20)"));
 		Assert.Equal("menu_classic", One<TextureSelector>("Menu").renderer.sharedMaterial.mainTexture.name);
 		Assert.All(One<RenderersDisplayer>("EndMenu").renderers, r => Assert.False(r.enabled));

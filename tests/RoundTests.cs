@@ -92,6 +92,7 @@ public class RoundTests
 		Assert.Equal(new[] { 10, 0, 0 }, pr.maxNumberOfCars);
 		Assert.Equal(20, pr.numberOfGarbage);
 		Assert.Equal(20, Active(0).Count);
+		Assert.Equal(Active(0), l.prefabManager.GetActiveAdapters(0).TakeWhile(a => a != null));
 		Assert.Equal(0.05f, pr.speedIncreasePerCollection);
 		Assert.Equal(7 + 0.05f * pr.itemsCollected, pr.carSpeed, 3);
 		var g = Garbage(1);
@@ -188,6 +189,20 @@ public class RoundTests
 		Play.Do("wait 2");
 		Assert.Equal(20, Play.Log.Count(s => s.Contains("sound sfx_minigun")));
 		Assert.False(p.armed);
+
+		// A second pickup during a burst starts the burst again: one burst at a time, armed until it ends.
+		l.MakeGun(GunType.MiniGun);
+		Made(8).myTransform.position = p.transform.position;
+		Play.Do("wait 0.5");
+		l.MakeGun(GunType.MiniGun);
+		Made(8).myTransform.position = p.transform.position;
+		Play.Do("wait 0.04");
+		int shots = Play.Log.Count(s => s.Contains("sound sfx_minigun"));
+		Play.Do("wait 0.5");
+		Assert.InRange(Play.Log.Count(s => s.Contains("sound sfx_minigun")) - shots, 4, 5);
+		Play.Do("wait 1.6");
+		Assert.False(p.armed);
+		Assert.Equal(shots + 20, Play.Log.Count(s => s.Contains("sound sfx_minigun")));
 	}
 
 	[Fact]

@@ -37,7 +37,8 @@ public class PrefabManager : MonoBehaviour {
 			
 		}
 		
-		tempAdapters = new ItemAdapter[20];
+		// Room for all 40 slots of a type and the closing null.
+		tempAdapters = new ItemAdapter[40 + 1];
 
 
 	}
@@ -89,8 +90,7 @@ public class PrefabManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The result is one shared array, overwritten by the next call. It ends at the first null, so
-	/// at most 19 active items of a type fit.
+	/// The result is one shared array, overwritten by the next call. It ends at the first null.
 	/// </summary>
 	public ItemAdapter[] GetActiveAdapters(int i) {
 		int j = 0;

@@ -45,13 +45,11 @@ public class AnimationPlaya : MonoBehaviour
 		if ((Time.time - lastFrame) < msFrame)
 			return;
 		
-		// Update the Animation Time
+		// Update the Animation Time: one frame per tick, whatever the number of clips.
+		frame += 1;
+		lastFrame = Time.time;
 		foreach (AnimationState state in anim)
 		{
-			// Incremented once per state, so with several clips frame advances several steps per
-			// tick.
-			frame += 1;
-			lastFrame = Time.time;
 			state.time = frame * msFrame;
 			
 			print (states[clipIndex].name + " " + frame + " " + msFrame);

@@ -34,13 +34,13 @@ public class CarControl : MonoBehaviour
 			yield return null;
 		}
 		bool createCar;
-		bool skipWait;
+		// Kept across spawns, so the case 1 after a skipped lane waits for the longer gap.
+		bool skipWait= false;
 		int lastX= -1;
 		Item lastCar= null;
 		while (true) {
 			while (level.properties.carSpeed * level.speedVariant == 0) yield return null;
 			createCar= false;
-			skipWait= false;
 			while (!createCar) {
 				yield return null;
 				// x chooses the spacing and also how many makers to step back: 0 reuses the same

@@ -45,10 +45,10 @@ public class Gun : MonoBehaviour
 			bulletItemAdapter = level.prefabManager.Instantiate((int)bulletPrefabType, 
 			                                                    secondaryFireTransform.position, 
 			                                                    secondaryFireTransform.rotation);
-			if (!bulletItemAdapter) {
-				return;
+			// A missing second bullet still leaves the first one's shot counted.
+			if (bulletItemAdapter) {
+				((Item)bulletItemAdapter.item).bullet.Fire();
 			}
-			((Item)bulletItemAdapter.item).bullet.Fire();			
 		}
 
 		if (sfx) {
@@ -68,9 +68,14 @@ public class Gun : MonoBehaviour
 	public IEnumerator AutoFire() {
 		// Stops once bullets reaches zero; a negative count, as before any Arm, fires nothing and
 		// disarms at once.
+		int id = serial;
 		while (bullets > 0) {
 			var waitSeconds = new WaitForSeconds(timeBetweenBullets);
 			yield return waitSeconds;
+			// A later Arm runs its own burst, so this one stops without disarming.
+			if (id != serial) {
+				yield break;
+			}
 			// Ending the game stops the burst without disarming.
 			if (level.gameState == GameState.Over) {
 				yield break;
@@ -81,7 +86,7 @@ public class Gun : MonoBehaviour
 	}
 	
 	public void Arm() {
-		// Bumping serial voids any OffTimer started for an earlier arming.
+		// Bumping serial voids any OffTimer or AutoFire burst started for an earlier arming.
 		serial+=1;
 		switch (level.gameType) {
 			case GameType.TimeBend:

@@ -23,8 +23,8 @@ public class ItemMaker : Maker
 	public override IEnumerator MainLoop(){
 		// Only one wait-and-spawn cycle may run at a time.
 		if (mainLoopRunning) yield break;
-		yield return null;
 		mainLoopRunning = true;
+		yield return null;
 		// A maxAmount of zero means the quota is used up; a negative value never reaches zero by
 		// counting down, so it does not stop spawning.
 		if (maxAmount== 0) yield break;

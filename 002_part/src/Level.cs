@@ -309,10 +309,10 @@ public class Level : MonoBehaviour
 			yield return new WaitForSeconds(1f);
 			if (gameState == GameState.TimesUp)
 			{
-				while (true)
+				while (gameState == GameState.TimesUp)
 				{
-					// Each loop ends only when no active item of that kind is left, so every pass
-					// must remove the item it returns or the loop never ends.
+					// Each loop ends when no active item of that kind is left, or the state has
+					// changed, so every pass must remove the item it returns or the loop never ends.
 					adapter = prefabManager.GetMeAnActive(1);
 					if (!(bool)(UnityEngine.Object)adapter)
 					{
@@ -322,7 +322,7 @@ public class Level : MonoBehaviour
 					(adapter.item as Item).car.Explode();
 					yield return new WaitForSeconds(0.2f);
 				}
-				while (true)
+				while (gameState == GameState.TimesUp)
 				{
 					adapter = prefabManager.GetMeAnActive(3);
 					if (!(bool)(UnityEngine.Object)adapter)
@@ -333,7 +333,7 @@ public class Level : MonoBehaviour
 					(adapter.item as Item).car.Explode();
 					yield return new WaitForSeconds(0.2f);
 				}
-				while (true)
+				while (gameState == GameState.TimesUp)
 				{
 					adapter = prefabManager.GetMeAnActive(2);
 					if (!(bool)(UnityEngine.Object)adapter)

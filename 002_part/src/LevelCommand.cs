@@ -93,10 +93,9 @@ public class LevelCommand : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The entry at 100 comes after the ones at 200, so it fires together with the entry at 250,
-	/// because the loop waits on each index in turn.
+	/// As in Classic, each entry's threshold is no lower than the one before it.
 	/// </summary>
-	public void SetBlitzValues(){SetValue(00,LevelAction.NumberOfCars,10);SetValue(00,LevelAction.NumberOfSegways,0);SetValue(00,LevelAction.NumberOfBikers,0);SetValue(00,LevelAction.NumberOfGarbage,20);	SetValue(00,LevelAction.SetSpeed,7);SetValue(00,LevelAction.SpeedModifier,0.07f);SetValue(10, LevelAction.NumberOfCars, 10);SetValue(30, LevelAction.NumberOfSegways, 1);SetValue(40, LevelAction.NumberOfSegways, 2);SetValue(40, LevelAction.DistributeShield,0);SetValue(50, LevelAction.NumberOfBikers, 1);SetValue(70, LevelAction.DistributeGun,2);SetValue(70, LevelAction.NumberOfSegways,3);SetValue(80, LevelAction.NumberOfSegways, 3);SetValue(80, LevelAction.NumberOfBikers, 4);SetValue(110, LevelAction.NumberOfSegways, 6);SetValue(120, LevelAction.NumberOfSegways, 7);SetValue(120, LevelAction.NumberOfBikers, 5);SetValue(130, LevelAction.NumberOfSegways, 8);SetValue(140, LevelAction.NumberOfSegways, 9);SetValue(150, LevelAction.NumberOfSegways, 10);SetValue(180, LevelAction.NumberOfBikers, 4);SetValue(200, LevelAction.NumberOfBikers, 0);SetValue(100,LevelAction.DistributeGun,2);SetValue(250, LevelAction.NumberOfBikers, 5);SetValue(260, LevelAction.NumberOfBikers, 0);SetValue(350, LevelAction.DistributeGun, 1);SetValue(350, LevelAction.NumberOfBikers, 5);SetValue(360, LevelAction.NumberOfBikers, 5);SetValue(450, LevelAction.NumberOfBikers, 5);SetValue(600, LevelAction.DistributeGun, 2);SetValue(800, LevelAction.DistributeGun,3);SetValue(1000, LevelAction.None, 0);}
+	public void SetBlitzValues(){SetValue(00,LevelAction.NumberOfCars,10);SetValue(00,LevelAction.NumberOfSegways,0);SetValue(00,LevelAction.NumberOfBikers,0);SetValue(00,LevelAction.NumberOfGarbage,20);	SetValue(00,LevelAction.SetSpeed,7);SetValue(00,LevelAction.SpeedModifier,0.07f);SetValue(10, LevelAction.NumberOfCars, 10);SetValue(30, LevelAction.NumberOfSegways, 1);SetValue(40, LevelAction.NumberOfSegways, 2);SetValue(40, LevelAction.DistributeShield,0);SetValue(50, LevelAction.NumberOfBikers, 1);SetValue(70, LevelAction.DistributeGun,2);SetValue(70, LevelAction.NumberOfSegways,3);SetValue(80, LevelAction.NumberOfSegways, 3);SetValue(80, LevelAction.NumberOfBikers, 4);SetValue(100,LevelAction.DistributeGun,2);SetValue(110, LevelAction.NumberOfSegways, 6);SetValue(120, LevelAction.NumberOfSegways, 7);SetValue(120, LevelAction.NumberOfBikers, 5);SetValue(130, LevelAction.NumberOfSegways, 8);SetValue(140, LevelAction.NumberOfSegways, 9);SetValue(150, LevelAction.NumberOfSegways, 10);SetValue(180, LevelAction.NumberOfBikers, 4);SetValue(200, LevelAction.NumberOfBikers, 0);SetValue(250, LevelAction.NumberOfBikers, 5);SetValue(260, LevelAction.NumberOfBikers, 0);SetValue(350, LevelAction.DistributeGun, 1);SetValue(350, LevelAction.NumberOfBikers, 5);SetValue(360, LevelAction.NumberOfBikers, 5);SetValue(450, LevelAction.NumberOfBikers, 5);SetValue(600, LevelAction.DistributeGun, 2);SetValue(800, LevelAction.DistributeGun,3);SetValue(1000, LevelAction.None, 0);}
 	/// <summary>
 	/// The arrays hold 400 actions but 1000 thresholds. Indexes from 400 up read a threshold of 0
 	/// and fire at once, and DoAction then skips them by its length check.
@@ -133,7 +132,7 @@ public class LevelCommand : MonoBehaviour
 			}
 			// This catches up on every entry whose threshold has been reached, one per frame. With
 			// threshold 30 and 35 items, both the 30 and 35 entries fire on consecutive frames.
-			while(collected[collectedIndex] <= properties.itemsCollected * difficultyMultiplier){
+			while(collectedIndex < collected.Length && collected[collectedIndex] <= properties.itemsCollected * difficultyMultiplier){
 				print(collected[collectedIndex] + " " + properties.itemsCollected);
 				DoAction(collectedIndex);
 				collectedIndex++;
@@ -170,8 +169,8 @@ public class LevelCommand : MonoBehaviour
 	}
 	public void InstanstiateSomeCars(){	
 		properties.maxNumberOfCars[0] = 4;
-		properties.maxNumberOfCars[0] = 0;
-		properties.maxNumberOfCars[0] = 0;
+		properties.maxNumberOfCars[1] = 0;
+		properties.maxNumberOfCars[2] = 0;
 		return;
 	}
 	

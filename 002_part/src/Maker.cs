@@ -64,9 +64,9 @@ public class Maker : MonoBehaviour
 		}else{
 			liveItems+= 1;
 			maxAmount-=1;
-			Vector3 position= myTransform.position;
-			// The maker is moved onto the ground plane before spawning, so items always appear at
-			// height zero.
+			Vector3 position= instantiatePosition;
+			// The maker is moved to the spawn position on the ground plane before spawning, so items
+			// always appear at height zero.
 			position.y= 0;
 			myTransform.position= position;
 			go= (GameObject)Instantiate(prefab, myTransform.position, Quaternion.identity);

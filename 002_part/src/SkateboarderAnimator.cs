@@ -117,7 +117,7 @@ public class SkateboarderAnimator : MonoBehaviour {
 				// wheels.
 				frontWheel.LookAt(backWheel);
 				if (clickSfx) SoundSystem.Play(clickSfx, 1);
-				if (!person.armed && frontWheelUp != formerBackWheelUp) Jump();
+				if (!person.armed && frontWheelUp != formerFrontWheelUp) Jump();
 			}
 			formerBackWheelUp = backWheelUp;
 			formerFrontWheelUp = frontWheelUp; 

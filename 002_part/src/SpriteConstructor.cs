@@ -35,8 +35,9 @@ public class SpriteConstructor : MonoBehaviour
 	{
 		if (activate == false)
 		{
-			// Destroy is deferred to frame end, so the rest of Start still runs.
+			// Destroy is deferred to frame end, so Start stops here.
 			Destroy(this);
+			return;
 		}
 		if (!item)
 			item = (Item)GetComponent(typeof(Item));
