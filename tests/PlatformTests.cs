@@ -73,6 +73,11 @@ public class PlatformTests : IClassFixture<ApiServer>, IDisposable
 		Assert.Equal("127.0.0.1", MasterServer.ipAddress);
 		Assert.Equal("127.0.0.1", Network.natFacilitatorIP);
 		Assert.Equal("127.0.0.1", Network.connectionTesterIP);
+		// A second client (statics outlive it) keeps the address.
+		var c = ((drClient)UnityEngine.Object.FindObjectOfType(typeof(drClient))).transform;
+		UnityEngine.Object.Instantiate(c.gameObject, c.position, c.rotation);
+		Play.Do("wait 0.02");
+		Assert.Equal("https://tester:tester-pass@" + server.ApiUrl, drClient.apiUrl);
 	}
 
 	[Fact]
@@ -105,6 +110,9 @@ public class PlatformTests : IClassFixture<ApiServer>, IDisposable
 		Assert.Contains("label \"Reg Date: 2010-06-03\"", s);
 		Play.Do("type 0 0", "click Get Profile");
 		Shown("Error: Could not fetch profile, invalid userId of 0");
+		Play.Do("type 0 2", "type 0 abc", "wait 0.02");
+		Assert.Contains("textfield #0 \"0\"", Host.Show());
+		Assert.False(Play.Saw("Exception"));
 	}
 
 	[Fact]
@@ -120,6 +128,9 @@ public class PlatformTests : IClassFixture<ApiServer>, IDisposable
 		s = Shown("label \"777\"");
 		Assert.Contains("label \"tester\"", s);
 		Assert.Contains("label \"3\"", s);
+		Play.Do("type 0", "wait 0.02");
+		Assert.Contains("textfield #0 \"0\"", Host.Show());
+		Assert.False(Play.Saw("Exception"));
 	}
 
 	[Fact]
@@ -128,6 +139,12 @@ public class PlatformTests : IClassFixture<ApiServer>, IDisposable
 		Window("Social Publishing");
 		Play.Do("type 0 2", "click Publish Achievement", "wait 1");
 		Assert.True(Play.Saw("ExternalCall jsAPI_SocialPublish(Sharpshooter, Hit 50 targets., , icons/sharpshooter.png, , tester got the Sharpshooter achievement!)"));
+		// An unknown id publishes nothing, not the achievement fetched before.
+		Play.Do("type 0 9", "click Publish Achievement");
+		Shown("Error: drAchievements.FetchAchievement() drAPI Exception");
+		Play.Do("wait 0.1");
+		Assert.Single(Play.Log, l => l.Contains("ExternalCall"));
+		Assert.False(Play.Saw("Exception"));
 	}
 
 	[Fact]
@@ -161,6 +178,12 @@ public class PlatformTests : IClassFixture<ApiServer>, IDisposable
 		Play.Do("type 1 2", "click Get User's Achievements");
 		string s = Shown("Name: Sharpshooter");
 		Assert.Equal(2, Count(s, "Name: First Steps"));
+		// Looked up before, not yet held: still awarded.
+		Play.Do("type 0 1", "click Award Achievement");
+		Shown("Awarded achievement: {\"id\":1");
+		Play.Do("type 0", "wait 0.02");
+		Assert.Contains("textfield #0 \"0\"", Host.Show());
+		Assert.False(Play.Saw("Exception"));
 	}
 
 	[Fact]

@@ -22,7 +22,9 @@ public class drAchievements : MonoBehaviour
     public IEnumerator Award(int achievementId)
     {
         Hashtable cached = CheckCache(achievementId);
-        if (cached != null)
+        // The cache also holds lookups and other users' achievements: only one the player is known
+        // to hold needs no award.
+        if (cached != null && myAchievements != null && myAchievements.Contains(cached))
         {
             latestAchievement = cached; //quick return
             yield break;
@@ -132,7 +134,8 @@ public class drAchievements : MonoBehaviour
             achievement = cached; //quick return
             yield break;
         }
-        //or request data from the DB
+        //or request data from the DB; a failed request leaves no achievement
+        achievement = null;
         string sig = drClient.secretKey + drClient.versionId + achievementId;
         string hash = drUtil.Sha1(sig);
         WWWForm form = new WWWForm();

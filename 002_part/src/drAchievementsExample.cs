@@ -43,9 +43,8 @@ public class drAchievementsExample : MonoBehaviour
 							  				  "Icon: " + latestAchievement["icon"] + "\n" + 
 							  				  "Date: " + latestAchievement["date"]);
 
-				// Convert.ToInt32 throws on text that is not an integer, including an empty field,
-				// so clearing the box raises an exception during OnGUI.
-				GUILayout.Label("Achievement ID: ");	achievementId = System.Convert.ToInt32(GUILayout.TextField(achievementId.ToString()));
+				// Text that is not an integer, including an empty field, reads as 0.
+				GUILayout.Label("Achievement ID: ");	int.TryParse(GUILayout.TextField(achievementId.ToString()), out achievementId);
 				// The award runs as a coroutine so the GUI keeps drawing while the request is
 				// pending.
 				if(GUILayout.Button("Award Achievement"))	StartCoroutine( Award(achievementId) );
@@ -80,7 +79,7 @@ public class drAchievementsExample : MonoBehaviour
 							   		   "Date: " + h["date"]);
 				}
 
-				GUILayout.Label("User ID: ");	userId = System.Convert.ToInt32(GUILayout.TextField(userId.ToString()));
+				GUILayout.Label("User ID: ");	int.TryParse(GUILayout.TextField(userId.ToString()), out userId);
 				if(GUILayout.Button("Get User's Achievements"))	StartCoroutine( GetAchievementsByUser(userId) );
 			GUILayout.EndVertical();
 
@@ -90,7 +89,7 @@ public class drAchievementsExample : MonoBehaviour
 							  			"Description: " + achievement["description"] + "\n" +
 							   			"Icon: " + achievement["icon"]);
 
-				GUILayout.Label("Achievement ID: ");	achievementLookupId = System.Convert.ToInt32(GUILayout.TextField(achievementLookupId.ToString()));
+				GUILayout.Label("Achievement ID: ");	int.TryParse(GUILayout.TextField(achievementLookupId.ToString()), out achievementLookupId);
 				if(GUILayout.Button("Lookup Achievement"))	StartCoroutine( GetAchievement(achievementLookupId) );
 			GUILayout.EndVertical();
 

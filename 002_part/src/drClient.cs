@@ -44,7 +44,8 @@ public class drClient : MonoBehaviour {
 		DeterminePlatform();
 		((drErrorConsole)console).Log("Using platform: " + platform);
         ((drErrorConsole)console).Log("Using app platform: " + appPlatform);
-		apiUrl = DetermineApiUrl();
+		// A second Start (statics outlive a scene reload) finds the address already made.
+		if(!apiUrl.StartsWith("https://")) apiUrl = DetermineApiUrl();
 		CheckRequiredInformation();
 		StartCoroutine(GetLocalPlayerProfile());
 		if(useDrServers) StartCoroutine(GetServerIPs());
@@ -93,7 +94,7 @@ public class drClient : MonoBehaviour {
 			int appPlatformStart = url.IndexOf(appPlatformIdentifier);
 			if(appPlatformStart != -1){
 				appPlatformStart += appPlatformIdentifier.Length;
-				string platformMatch = url.Substring(appPlatformStart);
+				string platformMatch = url.Substring(appPlatformStart).Split('&')[0];
 				if(platformMatch.Length > 0) appPlatform = platformMatch;
                 if(appPlatform.Length > 0 && appPlatform == "facebook") platform = drPlatform.WebSupported;
 			}

@@ -33,15 +33,15 @@ public class drDataStoreExample : MonoBehaviour
 			GUILayout.BeginVertical();
 				GUILayout.Label("SAVE DATA");
 
-				// An empty or non-numeric field throws here during OnGUI.
-				GUILayout.Label("Level");	level = System.Convert.ToInt32(GUILayout.TextField(level.ToString()));
-				GUILayout.Label("Exp: ");	exp = System.Convert.ToInt32(GUILayout.TextField(exp.ToString()));
-				GUILayout.Label("Money: "); money = System.Convert.ToInt32(GUILayout.TextField(money.ToString()));
-				GUILayout.Label("Health: ");	health = System.Convert.ToInt32(GUILayout.TextField(health.ToString()));
+				// An empty or non-numeric field reads as 0.
+				GUILayout.Label("Level");	int.TryParse(GUILayout.TextField(level.ToString()), out level);
+				GUILayout.Label("Exp: ");	int.TryParse(GUILayout.TextField(exp.ToString()), out exp);
+				GUILayout.Label("Money: "); int.TryParse(GUILayout.TextField(money.ToString()), out money);
+				GUILayout.Label("Health: ");	int.TryParse(GUILayout.TextField(health.ToString()), out health);
 
 				if(GUILayout.Button("Save My Data"))	Save();
 
-				GUILayout.Label("Other User ID: ");	saveId = System.Convert.ToInt32(GUILayout.TextField(saveId.ToString()));
+				GUILayout.Label("Other User ID: ");	int.TryParse(GUILayout.TextField(saveId.ToString()), out saveId);
 				if(GUILayout.Button("Save Data For User "+ saveId.ToString()))	SaveById(saveId);
 
 			GUILayout.EndVertical();
@@ -66,7 +66,7 @@ public class drDataStoreExample : MonoBehaviour
 					"Money: " + loadedDataById["Money"] + "\n" +
 					"Health: " + loadedDataById["Health"]);				
 
-				GUILayout.Label("User ID: ");	loadId = System.Convert.ToInt32(GUILayout.TextField(loadId.ToString()));
+				GUILayout.Label("User ID: ");	int.TryParse(GUILayout.TextField(loadId.ToString()), out loadId);
 				if(GUILayout.Button("Load User "+ loadId.ToString() + "'s Data"))	StartCoroutine( LoadById(loadId) );
 
 			GUILayout.EndVertical();

@@ -40,12 +40,12 @@ public class drLeaderboardExample : MonoBehaviour
         GUILayout.FlexibleSpace();
         GUILayout.BeginHorizontal();
         GUILayout.Label("Leaderboard Id:");
-        // Convert.ToInt32 throws on non-numeric text, and on an empty field once it is cleared.
-        leaderboardId = Convert.ToInt32(GUILayout.TextField(leaderboardId.ToString()));
+        // Text that is not a number, as an emptied field, reads as 0.
+        int.TryParse(GUILayout.TextField(leaderboardId.ToString()), out leaderboardId);
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("User Id:");
-        userId = Convert.ToInt32(GUILayout.TextField(userId.ToString()));
+        int.TryParse(GUILayout.TextField(userId.ToString()), out userId);
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         for (int i = 0; i < 3; i++)

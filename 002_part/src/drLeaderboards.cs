@@ -41,9 +41,9 @@ using System.Collections;
 			else
 			{
 				var json = drJSON.JsonDecode(www.data);
-				if (json.GetType() == typeof(string))
+				if (json is string)
 					drClient.console.Log("Error: drLeaderboard.FetchScores(). User has no score.");
-				else if (json.GetType() == typeof(System.Collections.Hashtable))
+				else if (json == null || json.GetType() == typeof(System.Collections.Hashtable))
 					drClient.console.Log("Error: drLeaderboard.FetchScores() could not get scores.");
 				else if (json.GetType() == typeof(System.Collections.ArrayList))
 				{
@@ -68,7 +68,7 @@ using System.Collections;
 				drClient.console.Log("Error: drLeaderboard.DoGetColumns() url.error = " +
 				                    www.error);
 			else
-				if (www.data == "false")
+				if (www.data == "false" || drJSON.JsonDecode(www.data) == null)
 					drClient.console.Log("Error: drLeaderboard.DoGetColumns() could not get columns!");
 				else
 					CacheColumns( ( (Hashtable)(drJSON.JsonDecode(www.data)) ) , leaderboardId );
@@ -108,7 +108,7 @@ using System.Collections;
 			else
 			{
 				var json = drJSON.JsonDecode(www.data);
-				if (json.GetType() == typeof(string))
+				if (json == null || json.GetType() == typeof(string))
 					drClient.console.Log("Error: drLeaderboard.PostScore() " + www.data);
 				else if (json.GetType() == typeof(System.Collections.Hashtable))
 					CacheEntries((System.Collections.ArrayList)((Hashtable)(json))["pagedRank"], leaderboardId);

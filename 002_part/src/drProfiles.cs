@@ -47,7 +47,7 @@ using System.Collections;
 			if (www.error != null)
 				drClient.console.Log("Error: Could not fetch user profile, " + www.error);
 			else
-				ParseUserProfile(www.data);
+				localUser = ParseUserProfile(www.data);
 			userFetchStatus = "Done";
 			yield break;
 	}
@@ -94,9 +94,13 @@ using System.Collections;
 		yield break;
 	}
 
-	public void ParseUserProfile(string sJSON)
+	/// <summary>
+	/// Returns the user the profile was stored in, or null when it could not be read.
+	/// </summary>
+	public drUser ParseUserProfile(string sJSON)
 	{
-		Hashtable oData = (Hashtable)drJSON.JsonDecode(sJSON);
+		drUser user = null;
+		Hashtable oData = drJSON.JsonDecode(sJSON) as Hashtable;
 		if (oData == null)
 			drClient.console.Log("Error: Could not decode JSON data of user profile.");
 		else if (oData["dRError"] != null)
@@ -109,7 +113,7 @@ using System.Collections;
 			else if (Convert.ToInt32(profile["id"]) != 0)
 			{
 				var id = Convert.ToInt32(profile["id"]);
-				drUser user = GetUserProfileByID(id);
+				user = GetUserProfileByID(id);
 				drClient.console.Log("Success: Fetched local profile " + profile["id"]);
 				if (user == null)
 				{
@@ -119,17 +123,19 @@ using System.Collections;
 				user.ParseUserData(profile);
 			}
 		}
+		return user;
 	}
 
 	public drUser GetLocalUser()
 	{
-		if (drUsers.Count == 0)
+		// The local user is the one the local profile fetch stored, whatever was fetched before it.
+		if (localUser == null)
 		{
 			drClient.console.Log("Error: drClient has no users.");
 			return null;
 		}
 		else
-			return drUsers[0] as drUser;
+			return localUser;
 	}
 
 	public drUser GetUserProfileByID(int id)

@@ -86,8 +86,8 @@ public class drProfilesExample : MonoBehaviour
 
             GUILayout.BeginHorizontal();
             GUILayout.Label("User ID:");
-            // Non-numeric or empty text makes Convert.ToInt32 throw.
-            requestId = Convert.ToInt32(GUILayout.TextField(requestId.ToString()));
+            // Non-numeric or empty text reads as 0.
+            int.TryParse(GUILayout.TextField(requestId.ToString()), out requestId);
             GUILayout.EndHorizontal();
             if (GUILayout.Button("Get Profile"))
             {

@@ -30,8 +30,8 @@ public class drSocialPublishingExample : MonoBehaviour
     {
         drSocialPublishingExample self_ = this;
         GUILayout.Label("Achievement ID: ");
-        // Free text; PublishAchievement converts it to an integer, which throws on non-numeric
-        // input.
+        // Free text; PublishAchievement converts it to an integer, and logs an error for
+        // non-numeric input.
         achievementId = GUILayout.TextField(achievementId);
         if (GUILayout.Button("Publish Achievement"))
         {
@@ -44,8 +44,16 @@ public class drSocialPublishingExample : MonoBehaviour
     /// </summary>
     public IEnumerator PublishAchievement(object achievementId)
     {
-        yield return UnityRuntimeServices.Invoke(drClient.achievements, "FetchAchievement", new object[] { Convert.ToInt32(achievementId) }, typeof(MonoBehaviour));
+        int id;
+        if (!int.TryParse(Convert.ToString(achievementId), out id))
+        {
+            drClient.console.Log("Error: Could not publish, invalid achievement id of " + achievementId);
+            yield break;
+        }
+        yield return UnityRuntimeServices.Invoke(drClient.achievements, "FetchAchievement", new object[] { id }, typeof(MonoBehaviour));
         Hashtable achievement = ((Hashtable)UnityRuntimeServices.Invoke(drClient.achievements, "GetAchievement", new object[0], typeof(MonoBehaviour)));
+        // A failed fetch, already logged, leaves nothing to publish.
+        if (achievement == null) yield break;
         // Message reads like "<player> got the <achievement> achievement!".
         string achievementString = RuntimeServices.Invoke(RuntimeServices.Invoke(drClient.profiles, "GetLocalUser", new object[0]), "GetName", new object[0]) + " got the " + achievement["name"] + " achievement!";
         UnityScript.Lang.Array urls = new UnityScript.Lang.Array();
