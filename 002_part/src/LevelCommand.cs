@@ -126,7 +126,7 @@ public class LevelCommand : MonoBehaviour
 		}
 		while(properties){
 			// This stops the coroutine once the scaled index goes past maxDifficulty. With
-			// multiplier 1, that happens after index 1000.
+			// multiplier 1 the index ends at the array's end, 1000, and the coroutine waits there.
 			if(collectedIndex * difficultyMultiplier > maxDifficulty){
 				yield break;
 			}
