@@ -6,7 +6,7 @@ using UnityEngine;
 [Serializable]
 public class drAchievements : MonoBehaviour
 {
-    private UnityScript.Lang.Array og = new UnityScript.Lang.Array();
+    private UnityScript.Lang.Array cachedAchievements = new UnityScript.Lang.Array();
     private Hashtable latestAchievement;
     private Hashtable achievement;
     private ArrayList myAchievements;
@@ -54,7 +54,7 @@ public class drAchievements : MonoBehaviour
                 latestAchievement = parsedJSON;
                 drClient.console.Log("Awarded achievement: " + url.data);
                 cacheQueue.Add(latestAchievement);
-                LogAchievements(cacheQueue);
+                CacheAchievements(cacheQueue);
             }
         }
     }
@@ -87,7 +87,7 @@ public class drAchievements : MonoBehaviour
                 {
                     cacheQueue.Add(p);
                 }
-                LogAchievements(cacheQueue);
+                CacheAchievements(cacheQueue);
             }
         }
     }
@@ -121,7 +121,7 @@ public class drAchievements : MonoBehaviour
                 {
                     cacheQueue.Add(p);
                 }
-                LogAchievements(cacheQueue);
+                CacheAchievements(cacheQueue);
             }
         }
     }
@@ -160,17 +160,17 @@ public class drAchievements : MonoBehaviour
                 drClient.console.Log("Fetched achievement: " + url.data);
                 achievement = parsedJSON;
                 cacheQueue.Add(achievement);
-                LogAchievements(cacheQueue);
+                CacheAchievements(cacheQueue);
             }
         }
     }
 
-    public void LogAchievements(ArrayList achievements)
+    public void CacheAchievements(ArrayList achievements)
     {
         foreach (Hashtable i in achievements)
         {
             bool exists = false;
-            foreach (Hashtable o in og)
+            foreach (Hashtable o in cachedAchievements)
             {
                 if (RuntimeServices.EqualityOperator(o["id"], i["id"]))
                 {
@@ -180,7 +180,7 @@ public class drAchievements : MonoBehaviour
             }
             if (!exists)
             {
-                og.Add(i);
+                cachedAchievements.Add(i);
             }
         }
         cacheQueue.Clear();
@@ -188,7 +188,7 @@ public class drAchievements : MonoBehaviour
 
     public Hashtable CheckCache(int achievementId)
     {
-        foreach (Hashtable o in og)
+        foreach (Hashtable o in cachedAchievements)
         {
             if (RuntimeServices.EqualityOperator(o["id"], achievementId))
             {

@@ -42,8 +42,8 @@ public class drClient : MonoBehaviour {
 		dataStore = (drDataStore)GetComponent("drDataStore");
 		achievements = (drAchievements)GetComponent("drAchievements");
 		DeterminePlatform();
-		((drErrorConsole)console).Log("Using platform: " + platform);
-        ((drErrorConsole)console).Log("Using app platform: " + appPlatform);
+		console.Log("Using platform: " + platform);
+        console.Log("Using app platform: " + appPlatform);
 		// A second Start (statics outlive a scene reload) finds the address already made.
 		if(!apiUrl.StartsWith("https://")) apiUrl = DetermineApiUrl();
 		CheckRequiredInformation();
@@ -52,13 +52,13 @@ public class drClient : MonoBehaviour {
 	}
 
 	public IEnumerator GetLocalPlayerProfile() {
-		yield return ((drProfiles)profiles).FetchLocalUserProfile();
+		yield return profiles.FetchLocalUserProfile();
 		yield return null;
 	}
 
     public void Update() {
 		if(!gotIPs) return;
-        if(((drProfiles)profiles).drUsers.length==0 || platform==drPlatform.UNKNOWN) return;
+        if(profiles.drUsers.length==0 || platform==drPlatform.UNKNOWN) return;
         isReady = true;
     }
 
@@ -71,12 +71,12 @@ public class drClient : MonoBehaviour {
     }
 
 	public void OnFailedToConnectToMasterServer ( NetworkConnectionError info  )  {
-		((drErrorConsole)console).Log( "Error: Failed to connect to master server at " + MasterServer.ipAddress + ":" + MasterServer.port + " (" + info + ")");
+		console.Log( "Error: Failed to connect to master server at " + MasterServer.ipAddress + ":" + MasterServer.port + " (" + info + ")");
 	}
 
 	public void CheckRequiredInformation() {
-		if(secretKey.Length == 0) ((drErrorConsole)console).Log("Error: Secret key is empty.");
-		if(versionId == 0) ((drErrorConsole)console).Log("Error: The solvoBex version id has not been specified.");
+		if(secretKey.Length == 0) console.Log("Error: Secret key is empty.");
+		if(versionId == 0) console.Log("Error: The solvoBex version id has not been specified.");
 	}
 
 	public void DeterminePlatform() {
@@ -106,7 +106,7 @@ public class drClient : MonoBehaviour {
 		WWW www = new WWW(drClient.apiUrl + "ip/resolve/hostname/masterserver.platform.example");
 		yield return www;
 		if(www.error != null){
- 			((drErrorConsole)drClient.console).Log("Error: Could not resolve master server ip, " + www.error);
+ 			drClient.console.Log("Error: Could not resolve master server ip, " + www.error);
 			error = true;
 		}else{
 			masterServerIP = www.data;
@@ -114,7 +114,7 @@ public class drClient : MonoBehaviour {
 		www = new WWW(drClient.apiUrl + "ip/resolve/hostname/facilitator.platform.example");
 		yield return www;
 		if(www.error != null){
- 			((drErrorConsole)drClient.console).Log("Error: Could not resolve nat facilitator ip, " + www.error);
+ 			drClient.console.Log("Error: Could not resolve nat facilitator ip, " + www.error);
 			error = true;
 		}else{
 			natFacilitatorIP = www.data;
@@ -122,7 +122,7 @@ public class drClient : MonoBehaviour {
 		www = new WWW(drClient.apiUrl + "ip/resolve/hostname/connectiontester.platform.example");
 		yield return www;
 		if(www.error != null){
- 			((drErrorConsole)drClient.console).Log("Error: Could not resolve connection tester ip, " + www.error);
+ 			drClient.console.Log("Error: Could not resolve connection tester ip, " + www.error);
 			error = true;
 		}else{
 			connectionTesterIP = www.data;

@@ -18,12 +18,12 @@ public class drDataStore : MonoBehaviour {
 		WWW url = new WWW(drClient.apiUrl + "datastore/save", form);
 		yield return url;
 		if(url.error != null){
-			((drErrorConsole)drClient.console).Log("Error: drDataStore.Save() url.error = " + url.error);
+			drClient.console.Log("Error: drDataStore.Save() url.error = " + url.error);
 		}else{
 			if(url.data == "1"){
-				((drErrorConsole)drClient.console).Log("Success: Saved your data.");
+				drClient.console.Log("Success: Saved your data.");
 			}else{
-				((drErrorConsole)drClient.console).Log("Error: Did not save your data.");
+				drClient.console.Log("Error: Did not save your data.");
 			}
 		}
 		yield return null;
@@ -38,12 +38,12 @@ public class drDataStore : MonoBehaviour {
 		WWW url = new WWW(drClient.apiUrl + "datastore/get", form);
 		yield return url;
 		if(url.error != null){
-			((drErrorConsole)drClient.console).Log("Error: drDataStore.Load() url.error = " + url.error);
+			drClient.console.Log("Error: drDataStore.Load() url.error = " + url.error);
 		}else{
 			if (url.data.Length < 1){
-				((drErrorConsole)drClient.console).Log("Error: Did not load data.");
+				drClient.console.Log("Error: Did not load data.");
 			}else{
-				((drErrorConsole)drClient.console).Log("Success: Loaded data.");
+				drClient.console.Log("Success: Loaded data.");
 				loadedData = url.data;
 			}
 		}
@@ -62,17 +62,17 @@ public class drDataStore : MonoBehaviour {
         yield return url;
 
         if (url.error != null) {
-            ((drErrorConsole)drClient.console).Log("Error: drDataStore.SaveById() url.error = " + url.error);
+            drClient.console.Log("Error: drDataStore.SaveById() url.error = " + url.error);
         } else {
 			object json = drJSON.JsonDecode(url.data);
 			if(json is Hashtable){
-				((drErrorConsole)drClient.console).Log("Error: " + ((Hashtable)((Hashtable)json)["dRError"])["message"]);
+				drClient.console.Log("Error: " + ((Hashtable)((Hashtable)json)["dRError"])["message"]);
 				yield break;
 			}else{
 				if (url.data == "1") {
-					((drErrorConsole)drClient.console).Log("Success: Saved user's data.");
+					drClient.console.Log("Success: Saved user's data.");
 				} else {
-					((drErrorConsole)drClient.console).Log("Error: Did not save user's data.");
+					drClient.console.Log("Error: Did not save user's data.");
 				}
 			}
         }
@@ -90,17 +90,17 @@ public class drDataStore : MonoBehaviour {
         yield return url;
 
         if (url.error != null) {
-            ((drErrorConsole)drClient.console).Log("Error: drDataStore.LoadById() url.error = " + url.error);
+            drClient.console.Log("Error: drDataStore.LoadById() url.error = " + url.error);
         } else {
 			object json = drJSON.JsonDecode(url.data);
 			if(json is Hashtable && ((Hashtable)json)["dRError"] != null){
-				((drErrorConsole)drClient.console).Log("Error: " + url.data);
+				drClient.console.Log("Error: " + url.data);
 				yield break;
 			}else{
 				if (url.data.Length < 1) {
-					((drErrorConsole)drClient.console).Log("Error: Did not load user's data.");
+					drClient.console.Log("Error: Did not load user's data.");
 				} else {
-					((drErrorConsole)drClient.console).Log("Success: Loaded user's data.");
+					drClient.console.Log("Success: Loaded user's data.");
 					loadedDataById = url.data;
 					loadedDataUserId = userId;
 				}

@@ -91,7 +91,7 @@ public class drDataStoreExample : MonoBehaviour
 	public IEnumerator Load()
 	{
 		yield return drClient.dataStore.Load();
-		string loadedDataJson = (String)drClient.dataStore.GetLoadedData();
+		string loadedDataJson = drClient.dataStore.GetLoadedData();
 		loadedData = (Hashtable)drJSON.JsonDecode(loadedDataJson);
 	}
 
@@ -114,7 +114,7 @@ public class drDataStoreExample : MonoBehaviour
 		// are drawn.
 		yield return drClient.profiles.FetchUserProfile(userId);
 		yield return drClient.dataStore.LoadById(userId);
-		string loadedDataJson = (String)drClient.dataStore.GetLoadedDataById();
+		string loadedDataJson = drClient.dataStore.GetLoadedDataById();
 
 		// The cast assumes the stored JSON is an object; the key names must match those written by
 		// Save.

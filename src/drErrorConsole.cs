@@ -21,9 +21,9 @@ public class drErrorConsole : MonoBehaviour {
 
 	public void Console(int id) {
 		consoleScrollPosition = GUILayout.BeginScrollView(consoleScrollPosition);
-		foreach(string entry in ((drErrorConsole)drClient.console).drErrorLog) GUILayout.Label(entry);
+		foreach(string entry in drClient.console.drErrorLog) GUILayout.Label(entry);
 		GUILayout.EndScrollView();
-		if(GUILayout.Button("Clear")) ((drErrorConsole)drClient.console).drErrorLog = new UnityScript.Lang.Array();
+		if(GUILayout.Button("Clear")) drClient.console.drErrorLog = new UnityScript.Lang.Array();
 	}
 
 	public void Log(string message) {

@@ -112,29 +112,29 @@ public class drExamplesButtons : MonoBehaviour
     /// Disables every other MonoBehaviour on this object, then enables the chosen one; passing null
     /// hides all samples.
     /// </summary>
-    public void SetActive(object setActive)
+    public void SetActive(object sample)
     {
-        currentActive = setActive;
-        object buttons = GetComponents(typeof(MonoBehaviour));
-        if (!RuntimeServices.EqualityOperator(buttons, null))
+        currentActive = sample;
+        object components = GetComponents(typeof(MonoBehaviour));
+        if (!RuntimeServices.EqualityOperator(components, null))
         {
-            object button = null;
-            System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(buttons);
+            object component = null;
+            System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(components);
             while (enumerator.MoveNext())
             {
-                button = enumerator.Current;
+                component = enumerator.Current;
                 // This component is disabled too, since it never equals the chosen sample; that is
                 // why it is re-enabled at the end.
-                if (!RuntimeServices.EqualityOperator(button, currentActive))
+                if (!RuntimeServices.EqualityOperator(component, currentActive))
                 {
-                    RuntimeServices.SetProperty(button, "enabled", false);
-                    UnityRuntimeServices.Update(enumerator, button);
+                    RuntimeServices.SetProperty(component, "enabled", false);
+                    UnityRuntimeServices.Update(enumerator, component);
                 }
             }
         }
 
         // Null is false here, so Hide enables nothing.
-        if (RuntimeServices.ToBool(setActive))
+        if (RuntimeServices.ToBool(sample))
             RuntimeServices.SetProperty(currentActive, "enabled", true);
 
         // Re-enables the button bar after the loop turned it off, so the buttons remain visible.

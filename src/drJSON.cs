@@ -36,8 +36,8 @@ public class drJSON
 		}
 	}
 
-	public static string JsonEncode(object json)
+	public static string JsonEncode(object value)
 	{
-		return JsonSerializer.Serialize(json);
+		return JsonSerializer.Serialize(value);
 	}
 }

@@ -34,7 +34,6 @@ public class drLeaderboardExample : MonoBehaviour
 
     public void LeaderboardWindow(int id)
     {
-        drLeaderboardExample self_ = this;
         // Embed runs on every GUI pass, so it follows whatever id is currently typed.
         UnityRuntimeServices.Invoke(drClient.leaderboard, "Embed", new object[] { leaderboardId }, typeof(MonoBehaviour));
         GUILayout.FlexibleSpace();
@@ -58,12 +57,12 @@ public class drLeaderboardExample : MonoBehaviour
         if (GUILayout.Button("Post Score"))
         {
             // The score is the elapsed play time rounded to whole seconds, e.g. 12.6 s gives 13.
-            StartCoroutine(self_.PostScore(leaderboardId, userId, Mathf.RoundToInt(Time.time), vals, 5, 5));
+            StartCoroutine(PostScore(leaderboardId, userId, Mathf.RoundToInt(Time.time), vals, 5, 5));
         }
 
         if (GUILayout.Button("Fetch Leaderboard"))
         {
-            StartCoroutine(self_.GetScores(leaderboardId, 10));
+            StartCoroutine(GetScores(leaderboardId, 10));
         }
     }
 

@@ -41,8 +41,7 @@ using System.Collections;
 			form.AddField("_versionId", drClient.versionId);
 			form.AddField("_sig", hash);
 			form.AddField("platform", drClient.appPlatform);
-			string WebServiceName = "profiles/get-my-profile";
-			WWW www = new WWW(drClient.apiUrl + WebServiceName, form);
+			WWW www = new WWW(drClient.apiUrl + "profiles/get-my-profile", form);
 			yield return www;
 			if (www.error != null)
 				drClient.console.Log("Error: Could not fetch user profile, " + www.error);
@@ -56,7 +55,7 @@ using System.Collections;
 	{
 		if (userFetchStatus == "Busy")
 		{
-			if (((IList)userFetchIdQueue).IndexOf(id) == -1)
+			if (userFetchIdQueue.IndexOf(id) == -1)
 				userFetchIdQueue.Add(id);
 			return null;
 		}

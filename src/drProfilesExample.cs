@@ -32,14 +32,13 @@ public class drProfilesExample : MonoBehaviour
 
     public void UserExampleWindow(int id)
     {
-        drProfilesExample self_ = this;
         consoleScrollPosition = GUILayout.BeginScrollView(consoleScrollPosition);
         GUILayout.BeginHorizontal();
         GUILayout.BeginVertical();
         GUILayout.Label("LOCAL PLAYER PROFILE");
         if (GUILayout.Button("Get Local User Profile"))
         {
-            self_.GetLocalProfile();
+            GetLocalProfile();
         }
 
         // Stays blank until Get Local User Profile has been pressed and returned a user.
@@ -91,7 +90,7 @@ public class drProfilesExample : MonoBehaviour
             GUILayout.EndHorizontal();
             if (GUILayout.Button("Get Profile"))
             {
-                StartCoroutine(self_.GetProfile(Convert.ToInt32(requestId)));
+                StartCoroutine(GetProfile(requestId));
             }
         }
 

@@ -28,14 +28,13 @@ public class drSocialPublishingExample : MonoBehaviour
 
     public void SocialPublishing(int id)
     {
-        drSocialPublishingExample self_ = this;
         GUILayout.Label("Achievement ID: ");
         // Free text; PublishAchievement converts it to an integer, and logs an error for
         // non-numeric input.
         achievementId = GUILayout.TextField(achievementId);
         if (GUILayout.Button("Publish Achievement"))
         {
-            StartCoroutine(self_.PublishAchievement(achievementId));
+            StartCoroutine(PublishAchievement(achievementId));
         }
     }
 
