@@ -110,11 +110,11 @@ public class GuiScript : MonoBehaviour
 		// Called earlier, the labelers would be placed using a zero ratio.
 		SetupLabelers();	
 		
-		v = SoundSystem.musicVolume;
+		startMusicVolume = SoundSystem.musicVolume;
 		
 	}
 	
-	float v;
+	float startMusicVolume;
 	
 	Rect rr;
 	
@@ -380,9 +380,7 @@ public class GuiScript : MonoBehaviour
 	
 	public IEnumerator LateShowScore()
 	{
-		GameType gt = level.gameType;
-		
-		switch(gt)
+		switch(level.gameType)
 		{
 			case GameType.TimeBend:
 			case GameType.Classic:
@@ -458,9 +456,7 @@ public class GuiScript : MonoBehaviour
 			overScreenShowing = true;
 			
 			
-			GameType gt = level.gameType;
-			
-			switch(gt)
+			switch(level.gameType)
 			{
 				
 			
@@ -499,9 +495,7 @@ public class GuiScript : MonoBehaviour
 		
 		if( GUI.Button(new Rect(160*ratio.x, 230 * ratio.y, 120*ratio.x, 80*ratio.y), string.Empty) )
 		{
-			GameType gt = level.gameType;
-			
-			switch(gt)
+			switch(level.gameType)
 			{
 			
 				case GameType.TimeBend:
@@ -528,9 +522,7 @@ public class GuiScript : MonoBehaviour
 		{
 			if( click2Sfx ) SoundSystem.Play(click2Sfx);
 			
-			GameType gt = level.gameType;
-			
-			switch(gt)
+			switch(level.gameType)
 			{
 				
 			

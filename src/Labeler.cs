@@ -181,7 +181,7 @@ public class Labeler : MonoBehaviour {
 			if (i < prefix.Length)
 				digits[i] = prefix[i];
 			else
-				digits[i] = (int)(tempNumber % 10);
+				digits[i] = tempNumber % 10;
 			
 			// Vertex positions only need rebuilding when a slot's kerning changes, because UVs are
 			// rewritten every call anyway.

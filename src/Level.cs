@@ -118,7 +118,7 @@ public class Level : MonoBehaviour
 	public static Level GetInstance()
 	{
 		Level result;
-		if ((bool)(UnityEngine.Object)instance)
+		if (instance)
 		{
 			result = instance;
 		}
@@ -208,7 +208,7 @@ public class Level : MonoBehaviour
 		// first rounds with a low best stay silent.
 		if (!highscoreShouted && score > highscore && highscore > 200)
 		{
-			if ((bool)(UnityEngine.Object)highscoreVox)
+			if (highscoreVox)
 			{
 				SoundSystem.PlayVox(highscoreVox);
 			}
@@ -294,7 +294,7 @@ public class Level : MonoBehaviour
 
 	/// <summary>
 	/// Runs when the countdown reaches zero. Spawning stops, then after one second every active
-	/// item of kind 1, then 3, then 2 is collected and exploded, 0.2 seconds apart, so the sweep
+	/// Segway, then Car, then Motorcycle is collected and exploded, 0.2 seconds apart, so the sweep
 	/// still scores. Each stage re-checks TimesUp, so a state change during the waits stops the
 	/// sweep and skips GameOver.
 	/// </summary>
@@ -313,8 +313,8 @@ public class Level : MonoBehaviour
 				{
 					// Each loop ends when no active item of that kind is left, or the state has
 					// changed, so every pass must remove the item it returns or the loop never ends.
-					adapter = prefabManager.GetMeAnActive(1);
-					if (!(bool)(UnityEngine.Object)adapter)
+					adapter = prefabManager.GetMeAnActive((int)PrefabType.Segway);
+					if (!adapter)
 					{
 						break;
 					}
@@ -324,8 +324,8 @@ public class Level : MonoBehaviour
 				}
 				while (gameState == GameState.TimesUp)
 				{
-					adapter = prefabManager.GetMeAnActive(3);
-					if (!(bool)(UnityEngine.Object)adapter)
+					adapter = prefabManager.GetMeAnActive((int)PrefabType.Car);
+					if (!adapter)
 					{
 						break;
 					}
@@ -335,8 +335,8 @@ public class Level : MonoBehaviour
 				}
 				while (gameState == GameState.TimesUp)
 				{
-					adapter = prefabManager.GetMeAnActive(2);
-					if (!(bool)(UnityEngine.Object)adapter)
+					adapter = prefabManager.GetMeAnActive((int)PrefabType.Motorcycle);
+					if (!adapter)
 					{
 						break;
 					}
@@ -377,7 +377,6 @@ public class Level : MonoBehaviour
 
 	public void RegisterWeaponMaker(Maker maker)
 	{
-		Maker maker2 = maker;
 	}
 
 	public void RegisterPerson(Person p)
@@ -566,23 +565,22 @@ public class Level : MonoBehaviour
 
 	public void MakeShield()
 	{
-		foodMaker.MakeSpecialItem(5);
+		foodMaker.MakeSpecialItem((int)PrefabType.Shield);
 	}
 
 	public void MakeGun(GunType gunType)
 	{
-		GunType gunType2 = gunType;
-		if (gunType2 == GunType.Pistol)
+		if (gunType == GunType.Pistol)
 		{
-			foodMaker.MakeSpecialItem(10);
+			foodMaker.MakeSpecialItem((int)PrefabType.Pistol);
 		}
-		else if (gunType2 == GunType.MiniGun)
+		else if (gunType == GunType.MiniGun)
 		{
-			foodMaker.MakeSpecialItem(8);
+			foodMaker.MakeSpecialItem((int)PrefabType.MiniGun);
 		}
-		else if (gunType2 == GunType.DoubleMiniGun)
+		else if (gunType == GunType.DoubleMiniGun)
 		{
-			foodMaker.MakeSpecialItem(11);
+			foodMaker.MakeSpecialItem((int)PrefabType.DoubleMiniGun);
 		}
 	}
 

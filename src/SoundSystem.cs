@@ -41,12 +41,12 @@ public class SoundSystem : MonoBehaviour
 		
 	private AudioSource tmpAudioSouce;
 	
-	public static void Play(AudioClip sfx, float v, bool l)
+	public static void Play(AudioClip sfx, float v, bool loop)
 	{
 		// Every static entry point silently does nothing when no SoundSystem exists.
 		if (instance==null && GetInstance ()==null)
 			return;
-		instance.PlayClip (sfx, v, l);
+		instance.PlayClip (sfx, v, loop);
 	}
 	
 	public static void PlayMusic(AudioClip music)
@@ -56,11 +56,11 @@ public class SoundSystem : MonoBehaviour
 		instance.PlayMusic (music, musicVolume);
 	}
 
-	public static void Play(AudioClip sfx, float v, bool l, int c)
+	public static void Play(AudioClip sfx, float v, bool loop, int channel)
 	{
 		if (instance==null && GetInstance ()==null)
 			return;
-		instance.PlayClip (sfx, v, l, c);
+		instance.PlayClip (sfx, v, loop, channel);
 	}
 	
 	public static void Play(AudioClip sfx, float v = 1)
@@ -70,11 +70,11 @@ public class SoundSystem : MonoBehaviour
 		instance.PlayClip (sfx, v, false, 0);
 	}
 
-	public static void Play(AudioClip sfx, float v, float p)
+	public static void Play(AudioClip sfx, float v, float pitch)
 	{
 		if (instance==null && GetInstance ()==null)
 			return;
-		instance.PlayClip (sfx, v, false, 0, p);
+		instance.PlayClip (sfx, v, false, 0, pitch);
 	}
 
 	public static void PlayVox(AudioClip sfx)
@@ -92,12 +92,12 @@ public class SoundSystem : MonoBehaviour
 		musicAudioSource.volume = v ;
 		musicAudioSource.Play ();
 	}
-	public void PlayClip(AudioClip sfx, float v, bool l)
+	public void PlayClip(AudioClip sfx, float v, bool loop)
 	{
-		PlayClip (sfx, v, l, 0);
+		PlayClip (sfx, v, loop, 0);
 	}
 	
-	public void PlayClip(AudioClip sfx, float v, bool l, int channel, float pitch)
+	public void PlayClip(AudioClip sfx, float v, bool loop, int channel, float pitch)
 	{
 		// Any channel other than 0 to 2 leaves tmpAudioSouce at its previous source, or null if
 		// none was set yet.
@@ -120,7 +120,7 @@ public class SoundSystem : MonoBehaviour
 		// Nothing plays while the global listener is muted, even looping clips.
 		if (AudioListener.volume != 0)
 		if (sfx!=null)
-		if (!l)
+		if (!loop)
 		{
 			tmpAudioSouce.pitch = pitch;
 			// One-shots scale by their own volume argument, so the source volume is held at 1.
@@ -131,7 +131,7 @@ public class SoundSystem : MonoBehaviour
 		{
 			tmpAudioSouce.pitch = pitch;
 			tmpAudioSouce.clip = sfx;
-			tmpAudioSouce.loop = l;
+			tmpAudioSouce.loop = loop;
 			tmpAudioSouce.volume = v;
 			tmpAudioSouce.Play();
 		}
@@ -143,9 +143,9 @@ public class SoundSystem : MonoBehaviour
 			return;
 		instance.ChangeMusicVolume(v);
 	}
-	public void PlayClip(AudioClip sfx, float v, bool l, int channel)
+	public void PlayClip(AudioClip sfx, float v, bool loop, int channel)
 	{
-		PlayClip (sfx, v, l, channel, 1.0f);
+		PlayClip (sfx, v, loop, channel, 1.0f);
 	}
 	
 	
