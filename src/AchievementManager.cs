@@ -122,8 +122,7 @@ public class AchievementManager : MonoBehaviour
 	public      void        BombedCar     (Car car, int explosionId)
 	{
 		carBombed		+= 1;
-		CarType ct = car.carType ;
-		if (ct == CarType.Segway)
+		if (car.carType == CarType.Segway)
 			segwaysKilled += 1;
 		
 		// Consecutive calls sharing an explosionId count as one chain; a new id restarts the count
@@ -252,8 +251,8 @@ public class AchievementManager : MonoBehaviour
 			if (streak == 25)
 			{
 				greatReward.StartCoroutine (greatReward.Play(4));
-				// Adds 0 or 1 to 19, as Range with ints excludes the upper bound.
-				level.person.skateboarder.Play( (SkaterAnimation)(19+ UnityEngine .Random .Range(0,2)));
+				// Adds 0 or 1 to Reward, so Reward or Reward1, as Range with ints excludes the upper bound.
+				level.person.skateboarder.Play( SkaterAnimation.Reward + UnityEngine .Random .Range(0,2));
 			}
 			else if (streak == 20)
 				greatReward.StartCoroutine (greatReward.Play(3));

@@ -134,18 +134,18 @@ public class CarControl : MonoBehaviour
 		int x= 0;
 		float minRange= 5.0f;
 		float maxRange= 10.0f;
-		float initialLaneZ;
+		float gap;
 		Item lastMotorcycle= null;
 		
 		yield return new WaitForSeconds(2.0f);
 		while (true) {
 			while (level.properties.carSpeed * level.speedVariant == 0) yield return null;
 			x= Random.Range(0, 4);
-			initialLaneZ = Random.Range(minRange, maxRange);
+			gap = Random.Range(minRange, maxRange);
 			if (lastMotorcycle){
 				// Motorcycle spacing uses the sum of local z and x, with a random gap of 5 to 10
 				// units.
-				while(lastMotorcycle.adapter.inUse && Mathf.Abs(lastMotorcycle.myTransform.localPosition.z+lastMotorcycle.myTransform.localPosition.x) < initialLaneZ){
+				while(lastMotorcycle.adapter.inUse && Mathf.Abs(lastMotorcycle.myTransform.localPosition.z+lastMotorcycle.myTransform.localPosition.x) < gap){
 					yield return null;
 				}
 			}
@@ -174,16 +174,16 @@ public class CarControl : MonoBehaviour
 		int x= 0;
 		float minRange= 5.0f;
 		float maxRange= 10.0f;
-		float initialLaneZ;
+		float gap;
 		Item lastSegway= null;
 		
 		yield return new WaitForSeconds(2.0f);
 		while (true) {
 			while (level.properties.carSpeed * level.speedVariant == 0) yield return null;
 			x= Random.Range(0, 4);
-			initialLaneZ = Random.Range(minRange, maxRange);
+			gap = Random.Range(minRange, maxRange);
 			if (lastSegway){
-				while(lastSegway.adapter.inUse && Mathf.Abs(lastSegway.myTransform.localPosition.z+lastSegway.myTransform.localPosition.x) < initialLaneZ){
+				while(lastSegway.adapter.inUse && Mathf.Abs(lastSegway.myTransform.localPosition.z+lastSegway.myTransform.localPosition.x) < gap){
 					yield return null;
 				}
 			}

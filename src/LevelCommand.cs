@@ -101,7 +101,7 @@ public class LevelCommand : MonoBehaviour
 	/// and fire at once, and DoAction then skips them by its length check.
 	/// </summary>
 	public void SetValues(){
-		// ind is not reset here, so a second call would append after the entries already stored.
+		// ind is not reset here, so a second call would write the schedule into the new arrays from the old ind on, leaving empty entries before it.
 		actions = new LevelAction[400];
 		collected = new int[1000];
 		values = new float[400];
@@ -209,8 +209,7 @@ public class LevelCommand : MonoBehaviour
 			properties.numberOfFoodsBeforeWeapon = (int)values[i];
 		}else if(action == LevelAction.DistributeGun){
 			// The value is taken as a GunType ordinal, so 2 selects the third enum member.
-			int tipo = (int)values[i];
-			level.MakeGun((GunType)tipo);
+			level.MakeGun((GunType)(int)values[i]);
 		}
 	}
 	

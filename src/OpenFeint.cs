@@ -74,8 +74,8 @@ public class OpenFeint : MonoBehaviour {
 	 * OUTPUT	: Nothing is returned
 	 * CALLED TO: This function should be called to display the OpenFeint Dashboard
 	 * *********/
-	public void launchDashboard(string ldid) {
-		PlayerPrefs.SetString("OFCommand", "launchDashboard|" + ldid);
+	public void launchDashboard(string leaderboardId) {
+		PlayerPrefs.SetString("OFCommand", "launchDashboard|" + leaderboardId);
 	}
 	#endregion
 	

@@ -138,10 +138,9 @@ public class Person : MonoBehaviour
 	
 	
 	public void ApplyHit (Item otherItem){
-		var mode = personMode;	
 		// With the shield up, a car is collected and blown up instead of killing the character; in
 		// any other mode except Start and Dead, touching a car calls Die.
-		if(mode == PersonMode.Shilded) {
+		if(personMode == PersonMode.Shilded) {
 			
 			level.CollectItem(otherItem);
 			

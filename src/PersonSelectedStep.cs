@@ -81,12 +81,12 @@ public class PersonSelectedStep : MonoBehaviour
 	public  bool Intersects (  Bounds b1, Bounds b2 )  {
   		var ax1 = Mathf.Abs(b1.center.x-b2.center.x);
   		var az1 = Mathf.Abs(b1.center.z-b2.center.z);
- 		var a1 = b1.extents.x;
-  		var b1x = b2.extents.x;
+ 		var b1x = b1.extents.x;
+  		var b2x = b2.extents.x;
   		var b1z = b1.extents.z;
   		var b2z = b2.extents.z;
  		// Overlap is tested on x and z only, and touching edges (a gap of zero) do not count.
- 		var cX = ax1 - a1 - b1x;
+ 		var cX = ax1 - b1x - b2x;
   		var cZ = az1 - b1z - b2z;
  		  if(cX<0 && cZ<0) return true;
   		else return false;

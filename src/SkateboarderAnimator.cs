@@ -167,9 +167,9 @@ public class SkateboarderAnimator : MonoBehaviour {
 				if (person.item.speed > 0.005f) {
 					// FloorKick repeats no sooner than every 5 s, and only when no clip is
 					// playing.
-					if (Time.time - lastPlayed[2] > 5 && !animations.isPlaying) {
+					if (Time.time - lastPlayed[(int)SkaterAnimation.FloorKick] > 5 && !animations.isPlaying) {
 						Play (SkaterAnimation.FloorKick);
-						lastPlayed[2] = Time.time;
+						lastPlayed[(int)SkaterAnimation.FloorKick] = Time.time;
 					}
 				}
 				break;
