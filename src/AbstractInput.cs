@@ -15,7 +15,7 @@ public class AbstractInput : MonoBehaviour
 	
 	public void AbstractInputStart()
 	{
-		// Fixed at five slots, filled with null until a subclass assigns them.
+		// Fixed at five slots, each KeyPress.None until a subclass assigns them.
 		keyPressed = new KeyPress[5];
 	}
 	

@@ -11,7 +11,7 @@ public class AnimationPlaya : MonoBehaviour
 	public 		AnimationState state;
 	
 	public 		float fps = 24;
-	private 	float msFrame;
+	private 	float secondsPerFrame;
 	private 	float lastFrame;
 	private		int	frame = 0;
 	
@@ -24,8 +24,8 @@ public class AnimationPlaya : MonoBehaviour
 	
 	public void Start()
 	{
-		// Seconds per frame despite the name: 24 fps gives about 0.0417.
-		msFrame = 1.0f / fps;
+		// Seconds per frame: 24 fps gives about 0.0417.
+		secondsPerFrame = 1.0f / fps;
 		enabled = false;
 		if (!anim) anim = (Animation)GetComponent(typeof(Animation));
 		
@@ -42,7 +42,7 @@ public class AnimationPlaya : MonoBehaviour
 	
 	public void LateUpdate() 
 	{
-		if ((Time.time - lastFrame) < msFrame)
+		if ((Time.time - lastFrame) < secondsPerFrame)
 			return;
 		
 		// Update the Animation Time: one frame per tick, whatever the number of clips.
@@ -50,9 +50,9 @@ public class AnimationPlaya : MonoBehaviour
 		lastFrame = Time.time;
 		foreach (AnimationState state in anim)
 		{
-			state.time = frame * msFrame;
+			state.time = frame * secondsPerFrame;
 			
-			print (states[clipIndex].name + " " + frame + " " + msFrame);
+			print (states[clipIndex].name + " " + frame + " " + secondsPerFrame);
 		}
 	}
 	

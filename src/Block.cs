@@ -15,7 +15,7 @@ public class Block : MonoBehaviour
 		item.itemType = ItemType.Block;
 		item.block = this;
 		if (!house) house = (House) GetComponentInChildren(typeof(House));
-		Bounds bounds = ((Collider) collider).bounds;
+		Bounds bounds = collider.bounds;
 		myRect = new Rect(bounds.min.x, bounds.min.z, bounds.size.x, bounds.size.z);
 	}
 }

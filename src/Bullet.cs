@@ -64,8 +64,7 @@ public class Bullet : MonoBehaviour
 	}
 	
 	public IEnumerator DieIn(float t) {
-		var waitSeconds = new WaitForSeconds(t);
-		yield return waitSeconds;
+		yield return new WaitForSeconds(t);
 		Die();
 		
 	}

@@ -22,7 +22,7 @@ public class CarMaker : MonoBehaviour
 		Item item = (Item) itemAdapter.item;
 		item.car.carType = CarType.Car;
 		lane.AddItem(item);
-		level.properties.numberOfCars[0]++;
+		level.properties.numberOfCars[(int)CarType.Car]++;
 		level.lastCarItem = item;
 	}
 }

@@ -10,7 +10,7 @@ public class Destroyer : MonoBehaviour
 	
 	
 	public void Start(){
-		myCollider= (Collider)this.collider;
+		myCollider= this.collider;
 	}
 	
 	/// <summary>

@@ -6,7 +6,7 @@ public class FreeMemTest : MonoBehaviour
 {
 	public AudioSource audioSource;
 	public void  Start (){
-		audioSource = ((Component)(this)).GetComponent(typeof(AudioSource)) as AudioSource;
+		audioSource = GetComponent(typeof(AudioSource)) as AudioSource;
 		StartCoroutine(FreeMem());
 	}
 

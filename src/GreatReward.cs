@@ -25,8 +25,8 @@ public class GreatReward : MonoBehaviour
 	}
 	public void  Start (){
 		clip = anim.clip;
-		mRenderer = ((Component)(this)).renderer;
-		filter = ((Component)(this)).GetComponent(typeof(MeshFilter)) as MeshFilter;
+		mRenderer = renderer;
+		filter = GetComponent(typeof(MeshFilter)) as MeshFilter;
 		// Update stays off until Play reaches the fade, so the material is not lerped while idle.
 		enabled = false;
 		level = Level.GetInstance();

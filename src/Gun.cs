@@ -70,8 +70,7 @@ public class Gun : MonoBehaviour
 		// disarms at once.
 		int id = serial;
 		while (bullets > 0) {
-			var waitSeconds = new WaitForSeconds(timeBetweenBullets);
-			yield return waitSeconds;
+			yield return new WaitForSeconds(timeBetweenBullets);
 			// A later Arm runs its own burst, so this one stops without disarming.
 			if (id != serial) {
 				yield break;
@@ -105,8 +104,7 @@ public class Gun : MonoBehaviour
 	}
 	
 	public IEnumerator OffTimer(int id) {
-		var waitSecond = new WaitForSeconds(timeToLive);
-		yield return waitSecond;
+		yield return new WaitForSeconds(timeToLive);
 		// Only the timer from the latest arming may disarm.
 		if (id == serial) {
 			DisArm();

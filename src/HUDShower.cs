@@ -17,12 +17,12 @@ public class HUDShower : MonoBehaviour {
 		if (level.gameState == GameState.Start || level.gameState == GameState.Loading) return;
 		
 		startTime = Time.time;
-		StartCoroutine(HideHUD());
+		StartCoroutine(ShowHUD());
 		
 		// Disabled so Update cannot start the coroutine twice before the component is destroyed.
 		enabled = false;
 	}
-	public IEnumerator HideHUD() {
+	public IEnumerator ShowHUD() {
 		yield return new WaitForSeconds(timeFromStart);
 		foreach (Renderer x in renderers) x.enabled = true;
 		Destroy(this);

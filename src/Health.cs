@@ -10,7 +10,6 @@ public class Health : MonoBehaviour {
 	
 	public void OnGUI () {
 		// Full health is 100 px wide. For example, 5 of 10 gives 50 px.
-		var r = new Rect(10,10,100 * health / maxHealth,20);
-		GUI.DrawTexture(r,image);
+		GUI.DrawTexture(new Rect(10,10,100 * health / maxHealth,20),image);
 	}
 }

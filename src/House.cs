@@ -8,7 +8,7 @@ public class House : MonoBehaviour {
 	public Item item;
 	public void Awake () {
 		// Bounds read here are read again in Start after the collider is set up.
-		myCollider = (Collider)collider;
+		myCollider = collider;
 		myBounds = myCollider.bounds;
 	}
 	

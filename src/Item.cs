@@ -36,12 +36,10 @@ public class Item : MonoBehaviour
 	public Collider myCollider;
 	
 	public void ItemStart(){
-		object items= GameObject.FindObjectsOfType(typeof(Item));
-		
 		// Fields set in the inspector are kept; only empty ones are looked up.
 		if (!myTransform) myTransform= transform;
 		if (!myRigidbody) myRigidbody= rigidbody;
-		if (!myCollider) myCollider= (Collider)collider;
+		if (!myCollider) myCollider= collider;
 		if (!myRenderer) myRenderer= renderer;
 		adapter= (ItemAdapter)GetComponent(typeof(ItemAdapter));
 		timeStart= Time.time;

@@ -38,7 +38,7 @@ public class ItemMaker : Maker
 		while (true){
 			// The offset is plus or minus half a unit in local space, so an area scaled by 10
 			// gives points within 5 units of its centre.
-			tmpPosition = avaliableAreas[randomArea].TransformPoint(new Vector3(Random.Range((float)0.5 *-1, (float)0.5), 0, Random.Range((float)0.5*-1, (float)0.5)));
+			tmpPosition = avaliableAreas[randomArea].TransformPoint(new Vector3(Random.Range(-0.5f, 0.5f), 0, Random.Range(-0.5f, 0.5f)));
 			if (mask){
 				if (mask.bounds.Contains(tmpPosition)){
 					// A masked point is retried on the next frame, not at once, so a fully masked

@@ -8,26 +8,26 @@ public class Loader : MonoBehaviour
 {
 	
 	public Texture image;
-	private bool ok = false;
-	private bool ok2 = false;
+	private bool showImage = false;
+	private bool loadNow = false;
 	public void Start(){StartCoroutine(LateStart());}
 	
 	public IEnumerator LateStart(){
-		ok = true;
+		showImage = true;
 		
-		// ok is set first, so the image draws during the whole wait.
+		// showImage is set first, so the image draws during the whole wait.
 		yield return new WaitForSeconds(3);
-		ok2 = true;
+		loadNow = true;
 	}
 	
 	public void OnGUI(){
-		if(ok){
+		if(showImage){
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), image, ScaleMode.ScaleAndCrop, false, 0);
-			if(ok2){
+			if(loadNow){
 				Application.LoadLevel("level1");
 				// This is cleared after the call, so LoadLevel is requested only once, even if
 				// OnGUI runs again this frame.
-				ok2 = false;
+				loadNow = false;
 			}
 		}
 	}

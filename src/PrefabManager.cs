@@ -110,7 +110,7 @@ public class PrefabManager : MonoBehaviour {
 	public ItemAdapter GetMeAnActive(int type) {
 		for(int i=0; i<amounts[type]; i++) {
 			if(itemAdapters[type,i].inUse) {
-				return itemAdapters[type,i] as ItemAdapter;
+				return itemAdapters[type,i];
 			}
 		}
 		

@@ -14,22 +14,20 @@ public class ScoreTimer : MonoBehaviour
 		timeToLive = 10;
 	}
 	public void  Start (){
-		food = ((Component)(this)).GetComponent(typeof(Food)) as Food;
+		food = GetComponent(typeof(Food)) as Food;
 		StartCoroutine(ScoreDropLoop());
 	}
 
 	public IEnumerator  ScoreDropLoop (){
-		float mv = default(float);
-		Vector3 sv = default(Vector3);
+		Vector3 scale = default(Vector3);
 		// Each pass waits scoreDropTime, then drops timeToLive by one and sets the bar's y scale
 		// to it, so the defaults give ten steps of one second.
 		while (timeToLive >= 1) {
 			yield return new WaitForSeconds(scoreDropTime);
 			timeToLive = timeToLive - 1;
-			mv = timeToLive;
-			sv = barTransform.localScale;
-			sv.y = mv;
-			barTransform.localScale = sv;
+			scale = barTransform.localScale;
+			scale.y = timeToLive;
+			barTransform.localScale = scale;
 		}
 		// Runs once timeToLive falls below one, after the bar has reached zero height.
 		food.Die();

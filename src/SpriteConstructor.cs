@@ -57,7 +57,7 @@ public class SpriteConstructor : MonoBehaviour
 		
 		parentTransform = spriteTransform.parent;
 		
-		// Moves the sprite up one level, so a parent with no parent of its own throws here.
+		// Moves the sprite up one level, so a sprite with no parent throws here.
 		spriteTransform.parent = parentTransform.parent;
 
 		spriteTransform.localScale	= new Vector3(1,1,1);

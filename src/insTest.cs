@@ -16,8 +16,7 @@ public class insTest : MonoBehaviour
 	/// must have that component.
 	/// </summary>
 	public IEnumerator LateStart() {
-		var waitSeconds = new WaitForSeconds(1);
-		yield return waitSeconds;
+		yield return new WaitForSeconds(1);
 		uvAnim = (UVAnimator) ins.GetComponent(typeof(UVAnimator));
 		uvAnim.Run();
 	}
