@@ -240,7 +240,7 @@ public class Person : MonoBehaviour
 
 	public void Explode(){
 		
-		itemAdapter = level.prefabManager.Instantiate(6,item.myTransform.position, Quaternion.identity );
+		itemAdapter = level.prefabManager.Instantiate((int)PrefabType.MineExplosion,item.myTransform.position, Quaternion.identity );
 		// The prefab manager may return nothing, and then the character does not die either.
 		if(!itemAdapter) return;
 		 

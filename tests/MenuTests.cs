@@ -200,11 +200,11 @@ public class MenuTests : IDisposable
 		Assert.True(L.timeLabeler.isHidden);
 		Assert.True(Play.Saw("TimesUp!"));
 		Assert.True(Shows("renderer EndMenu"));
-		Assert.True(L.prefabManager.GetMeAnActive(3));
+		Assert.True(L.prefabManager.GetMeAnActive((int)PrefabType.Car));
 		int score = L.score;
 		for (int i = 0; i < 30 && L.gameState == GameState.TimesUp; i++) Play.Do("wait 0.1");
 		Assert.Equal(GameState.Over, L.gameState);
-		Assert.False(L.prefabManager.GetMeAnActive(3));
+		Assert.False(L.prefabManager.GetMeAnActive((int)PrefabType.Car));
 		Assert.True(L.score > score);
 	}
 
@@ -214,7 +214,7 @@ public class MenuTests : IDisposable
 		Play.Scene("level1", GameType.TimeBend);
 		PlayerPrefs.SetInt("Replay", 1);
 		Play.Do("wait 4");
-		Transform car = L.prefabManager.GetMeAnActive(3).transform;
+		Transform car = L.prefabManager.GetMeAnActive((int)PrefabType.Car).transform;
 		float x = car.position.x;
 		Play.Do("wait 0.5");
 		Assert.InRange(car.position.x - x, 0, 0.05f);

@@ -210,7 +210,7 @@ public class RoundTests
 	{
 		var l = Round();
 		var house = ((House[])Object.FindObjectsOfType(typeof(House))).Single(h => h.transform.position.x < 0).transform.position;
-		var b = l.prefabManager.Instantiate(4, house + new Vector3(0, 0.5f, 4), Quaternion.Euler(0, 180, 0));
+		var b = l.prefabManager.Instantiate((int)PrefabType.Bullet, house + new Vector3(0, 0.5f, 4), Quaternion.Euler(0, 180, 0));
 		((Item)b.item).bullet.Fire();
 		Play.Do("wait 0.1");
 		Assert.False(b.inUse);
