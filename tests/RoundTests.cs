@@ -23,21 +23,22 @@ public class RoundTests
 
 	static string Px(Vector3 w) { return (w.x / 0.08125f + 240).ToString("0") + " " + (160 - w.z / 0.08125f).ToString("0"); }
 
-	static List<ItemAdapter> Active(int slot)
+	static List<ItemAdapter> Active(PrefabType type)
 	{
 		var pm = L.prefabManager;
+		int slot = (int)type;
 		return Enumerable.Range(0, pm.amounts[slot]).Select(j => pm.itemAdapters[slot, j]).Where(a => a.inUse).ToList();
 	}
 
 	// n garbage items, after a collection of another one, so none is the last collected.
 	static Item[] Garbage(int n)
 	{
-		var g = Active(0).Take(n + 1).Select(a => (Item)a.item).ToArray();
+		var g = Active(PrefabType.Garbage).Take(n + 1).Select(a => (Item)a.item).ToArray();
 		L.CollectItem(g[n]);
 		return g.Take(n).ToArray();
 	}
 
-	static Item Made(int slot) { Play.Do("wait 0.04"); return (Item)Active(slot).Single().item; }
+	static Item Made(PrefabType type) { Play.Do("wait 0.04"); return (Item)Active(type).Single().item; }
 
 	// A car made by the first lane's CarMaker, put at p; no other car is made, so none takes a freed pool slot.
 	static Item NewCar(Vector3 p)
@@ -59,24 +60,24 @@ public class RoundTests
 		Assert.InRange(p.position.x - x, 3.5f, 6.5f);
 
 		Play.Do("wait 1");
-		var car = Active(3).First();
+		var car = Active(PrefabType.Car).First();
 		l.carsCanInstantiate = false;
-		Assert.Equal(Active(3).Count, l.properties.numberOfCars[0]);
+		Assert.Equal(Active(PrefabType.Car).Count, l.properties.numberOfCars[(int)CarType.Car]);
 		Assert.Contains(l.lanes, ln => car.myTransform.parent == ln.transform);
 		var end = ((Destroyer[])Object.FindObjectsOfType(typeof(Destroyer))).Single(d => d.transform.position.z > 0).transform.position;
 		car.myTransform.position = end - new Vector3(2, 0, 0);
 		Play.Do("wait 0.3");
 		Assert.False(car.inUse);
-		Assert.Equal(Active(3).Count, l.properties.numberOfCars[0]);
+		Assert.Equal(Active(PrefabType.Car).Count, l.properties.numberOfCars[(int)CarType.Car]);
 
-		var g = Active(0).Where(a => Mathf.Abs(a.myTransform.position.z) < 2).OrderBy(a => (a.myTransform.position - p.position).sqrMagnitude).First();
+		var g = Active(PrefabType.Garbage).Where(a => Mathf.Abs(a.myTransform.position.z) < 2).OrderBy(a => (a.myTransform.position - p.position).sqrMagnitude).First();
 		int score = l.score;
 		Play.Do("drag " + Px(p.position) + " " + Px(g.myTransform.position) + " 0.4", "show");
 		Assert.True(l.score > score);
 		Assert.True(Play.Saw("renderer Score (465,40) shows " + l.score));
 		Assert.True(Play.Saw("renderer Points ("));
 
-		var e = Active(0).OrderBy(a => -(a.myTransform.position - p.position).sqrMagnitude).First();
+		var e = Active(PrefabType.Garbage).OrderBy(a => -(a.myTransform.position - p.position).sqrMagnitude).First();
 		((ScoreTimer)e.GetComponent(typeof(ScoreTimer))).timeToLive = 1;
 		score = l.score;
 		for (int i = 0; i < 60 && e.inUse; i++) Play.Do("wait 0.02");
@@ -91,8 +92,8 @@ public class RoundTests
 		var pr = l.properties;
 		Assert.Equal(new[] { 10, 0, 0 }, pr.maxNumberOfCars);
 		Assert.Equal(20, pr.numberOfGarbage);
-		Assert.Equal(20, Active(0).Count);
-		Assert.Equal(Active(0), l.prefabManager.GetActiveAdapters(0).TakeWhile(a => a != null));
+		Assert.Equal(20, Active(PrefabType.Garbage).Count);
+		Assert.Equal(Active(PrefabType.Garbage), l.prefabManager.GetActiveAdapters((int)PrefabType.Garbage).TakeWhile(a => a != null));
 		Assert.Equal(0.05f, pr.speedIncreasePerCollection);
 		Assert.Equal(7 + 0.05f * pr.itemsCollected, pr.carSpeed, 3);
 		var g = Garbage(1);
@@ -123,11 +124,11 @@ public class RoundTests
 		var l = Round();
 		var p = l.person;
 		l.MakeShield();
-		Made(5).myTransform.position = p.transform.position;
+		Made(PrefabType.Shield).myTransform.position = p.transform.position;
 		Play.Do("wait 0.04");
 		Assert.Equal(PersonMode.Shilded, p.personMode);
 		Assert.True(p.shieldRenderer.renderer.enabled);
-		Assert.Empty(Active(5));
+		Assert.Empty(Active(PrefabType.Shield));
 
 		int score = l.score, cars = l.properties.carsExploded;
 		var car = NewCar(p.transform.position + new Vector3(1, 0, 0));
@@ -135,7 +136,7 @@ public class RoundTests
 		Assert.False(car.adapter.inUse);
 		Assert.Equal(cars + 1, l.properties.carsExploded);
 		Assert.True(l.score > score);
-		Assert.NotEmpty(Active(6));
+		Assert.NotEmpty(Active(PrefabType.MineExplosion));
 		Assert.Equal(PersonMode.Shilded, p.personMode);
 		Assert.Equal(GameState.Play, l.gameState);
 	}
@@ -172,7 +173,7 @@ public class RoundTests
 		var l = Round();
 		var p = l.person;
 		l.MakeGun(GunType.MiniGun);
-		Made(8).myTransform.position = p.transform.position;
+		Made(PrefabType.MiniGun).myTransform.position = p.transform.position;
 		Play.Do("wait 0.04");
 		Assert.True(p.armed);
 		Assert.Equal(GunType.MiniGun, p.selectedGun);
@@ -181,21 +182,21 @@ public class RoundTests
 		Play.Do("wait 0.12");
 		Assert.True(p.skateboarder.gun1.enabled);
 		Assert.True(Play.Saw("sound sfx_minigun"));
-		Assert.NotEmpty(Active(4));
+		Assert.NotEmpty(Active(PrefabType.Bullet));
 		Play.Do("wait 0.2");
 		Assert.False(car.adapter.inUse);
 		Assert.Equal(cars + 1, l.properties.carsExploded);
-		Assert.NotEmpty(Active(6));
+		Assert.NotEmpty(Active(PrefabType.MineExplosion));
 		Play.Do("wait 2");
 		Assert.Equal(20, Play.Log.Count(s => s.Contains("sound sfx_minigun")));
 		Assert.False(p.armed);
 
 		// A second pickup during a burst starts the burst again: one burst at a time, armed until it ends.
 		l.MakeGun(GunType.MiniGun);
-		Made(8).myTransform.position = p.transform.position;
+		Made(PrefabType.MiniGun).myTransform.position = p.transform.position;
 		Play.Do("wait 0.5");
 		l.MakeGun(GunType.MiniGun);
-		Made(8).myTransform.position = p.transform.position;
+		Made(PrefabType.MiniGun).myTransform.position = p.transform.position;
 		Play.Do("wait 0.04");
 		int shots = Play.Log.Count(s => s.Contains("sound sfx_minigun"));
 		Play.Do("wait 0.5");
@@ -229,7 +230,7 @@ public class RoundTests
 		Assert.All(cars, c => Assert.False(c.adapter.inUse));
 		Assert.Equal(bombed + 2, am.carBombed);
 		Assert.Equal(exploded + 2, l.properties.carsExploded);
-		var booms = Active(6);
+		var booms = Active(PrefabType.MineExplosion);
 		Assert.Equal(3, booms.Count);
 		Assert.Single(booms.Select(a => ((Item)a.item).mineExplosion.explosionId).Distinct());
 
@@ -241,7 +242,7 @@ public class RoundTests
 		cars[2].car.Explode();
 		Play.Do("wait 0.1");
 		Assert.Equal(bombed + 1, am.carBombed);
-		Assert.Equal(3, Active(6).Count);
+		Assert.Equal(3, Active(PrefabType.MineExplosion).Count);
 	}
 
 	// Collections within streakInterval (2 s) grow the streak, which is the multiplier; a longer gap resets it.
